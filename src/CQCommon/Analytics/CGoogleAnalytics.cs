@@ -30,7 +30,7 @@ namespace jp.co.Fentatro.CQCommon.Analytics {
 		/// <param name="label"></param>
 		/// <param name="action"></param>
 		/// <param name="value"></param>
-		public void Tracking(string category, string label, string action, int value) {
+		public void Tracking(string category, string label, string action, int value = 0) {
 			string screenStr = string.Empty;
 			if(SingletonMonoBehaviour<CameraChanger>.Instance.IsBaseCamera()){
 				screenStr = "main_a";

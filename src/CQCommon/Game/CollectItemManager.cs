@@ -129,7 +129,7 @@ namespace jp.co.Fentatro.CQCommon.Game
         /// <returns></returns>
         public bool IsPossessionCollectionItem(BaseCollectionItem item)
         {
-            if (item.Route == StoryRouteManager.Route.Normal)
+            if (item.Route == StoryRouteManager.Route.Main)
             {
                 return item.Level < SingletonMonoBehaviour<GameLevelManager>.Instance.Level;
             }

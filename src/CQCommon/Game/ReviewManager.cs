@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using UnityEngine.Serialization;
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.UI;
-using jp.co.Fentatro.CQCommon.ServerCommunication;
 using jp.co.Fentatro.CQCommon.Analytics;
 
 namespace jp.co.Fentatro.CQCommon.Game

@@ -4,6 +4,7 @@
  * render texture only in RICH mode; on_finish turns both off.
  */
 using UnityEngine;
+using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.Game;
 
 namespace jp.co.Fentatro.CQCommon.UI {

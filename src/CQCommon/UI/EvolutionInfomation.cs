@@ -34,7 +34,7 @@ namespace jp.co.Fentatro.CQCommon.UI
 			completeRate.text = lang.getText("collection_book_unit") + " " + rate + "%";
 
 			int level = SingletonMonoBehaviour<GameLevelManager>.Instance.Level;
-			int storyRoute = SingletonMonoBehaviour<StoryRouteManager>.Instance.storyRoute;
+			StoryRouteManager.Route storyRoute = SingletonMonoBehaviour<StoryRouteManager>.Instance.storyRoute;
 			int no = CollectionBookCharacter.GetNo(level, storyRoute);
 			SetCameraPosition(no);
 			CollectionBookCharacter.SetTexture(no, false);
@@ -75,7 +75,7 @@ namespace jp.co.Fentatro.CQCommon.UI
 		{
 			this.transform.localScale = Vector3.zero;
 			SingletonMonoBehaviour<OverlayManager>.Instance.Close(null, false);
-			SingletonMonoBehaviour<BaseInGameSceneManager>.Instance.StartBonus();
+			SingletonMonoBehaviour<BaseInGameSceneManager>.Instance.StartBonus(false);
 		}
 
 		private void OnSharerCancel()

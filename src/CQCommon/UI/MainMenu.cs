@@ -23,7 +23,7 @@ namespace jp.co.Fentatro.CQCommon.UI
 
 			SmallExpItemStocker.GetComponent<Button>().onClick.AddListener(delegate
 			{
-				SingletonMonoBehaviour<BaseInGameSceneManager>.Instance.OnTouchSmallExpItemUseButton();
+				SingletonMonoBehaviour<BaseInGameSceneManager>.Instance.OnTouchSmallExpItemUseButton(false);
 			});
 			SmallExpItemStocker.GetComponent<LongPressEventTrigger>().OnLongPress.AddListener(delegate
 			{

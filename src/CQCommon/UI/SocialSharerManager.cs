@@ -76,7 +76,7 @@ namespace jp.co.Fentatro.CQCommon.UI
          BaseCollectionItem collectionItem = CollectItemManager.Instance.GetSpownableEnemy();
          CharacterCapture.Instance.Capture(collectionItem, () =>
          {
-            var path = SingletonInitializer.Instance.ResourceManager.GetCollectionItemCapturePath(collectionItem.Id);
+            var path = SingletonInitializer.Instance.ResourceManager.GetCollectionItemCapturePath(collectionItem.Id, collectionItem.IsCompleteItem());
             SendFacebook(MasterDataManager.Instance.Language.getText("facebook_share_banner"), null, path);
          });
       }
@@ -86,7 +86,7 @@ namespace jp.co.Fentatro.CQCommon.UI
          BaseCollectionItem collectionItem = CollectItemManager.Instance.GetSpownableEnemy();
          CharacterCapture.Instance.Capture(collectionItem, () =>
          {
-            var path = SingletonInitializer.Instance.ResourceManager.GetCollectionItemCapturePath(collectionItem.Id);
+            var path = SingletonInitializer.Instance.ResourceManager.GetCollectionItemCapturePath(collectionItem.Id, collectionItem.IsCompleteItem());
             SendLine(MasterDataManager.Instance.Language.getText("line_share_banner"), null, path);
          });
       }

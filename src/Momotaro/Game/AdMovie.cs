@@ -8,7 +8,6 @@ using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.Momotaro.Common;
 using jp.co.Fentatro.CQCommon.UI;
 using jp.co.Fentatro.CQCommon.Game;
-using jp.co.Fentatro.CQCommon.Log;
 
 namespace jp.co.Fentatro.Momotaro.Game
 {

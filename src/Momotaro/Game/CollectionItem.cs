@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.Momotaro.Common;
-using jp.co.Fentatro.CQCommon.Core;
 
 namespace jp.co.Fentatro.Momotaro.Game
 {
@@ -135,7 +134,7 @@ namespace jp.co.Fentatro.Momotaro.Game
                 return true;
             }
 
-            if (Route == StoryRouteManager.Route.NORMAL)
+            if (Route == StoryRouteManager.Route.Main)
             {
                 if (SingletonMonoBehaviour<StoryRouteManager>.Instance.clearCount > 0)
                 {

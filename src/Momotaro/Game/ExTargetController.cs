@@ -4,7 +4,6 @@ using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.Momotaro.Common;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using jp.co.Fentatro.CQCommon.Core;
 
 namespace jp.co.Fentatro.Momotaro.Game
 {

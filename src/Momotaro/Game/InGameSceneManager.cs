@@ -1,7 +1,6 @@
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.CQCommon.MasterData;
-using jp.co.Fentatro.CQCommon.Request;
 using jp.co.Fentatro.CQCommon.UI;
 using jp.co.Fentatro.Momotaro.Game;
 using jp.co.Fentatro.Momotaro.Purchase;

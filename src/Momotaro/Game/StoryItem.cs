@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using jp.co.Fentatro.CQCommon.Common;
-using jp.co.Fentatro.CQCommon.Effect.ScrollBlurOnUIFree;
 using jp.co.Fentatro.CQCommon.MasterData;
-using jp.co.Fentatro.CQCommon.ResourceData;
 
 namespace jp.co.Fentatro.Momotaro.Game
 {

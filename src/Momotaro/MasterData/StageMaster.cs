@@ -1,7 +1,6 @@
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.CQCommon.MasterData;
-using jp.co.Fentatro.CQCommon.Utility;
 using System.Collections.Generic;
 using UnityEngine;
 using jp.co.Fentatro.Momotaro.Game;

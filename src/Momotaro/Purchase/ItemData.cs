@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Soomla;
 using Soomla.Store;
 using jp.co.Fentatro.CQCommon.Common;
+using jp.co.Fentatro.CQCommon.MasterData;
 using jp.co.Fentatro.Momotaro.UI;
 using jp.co.Fentatro.CQCommon.UI;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using jp.co.Fentatro.CQCommon.Common;
-using jp.co.Fentatro.Momotaro.NetWork;
 using jp.co.Fentatro.Momotaro.MasterData;
 using UnityEngine.Events;
 using jp.co.Fentatro.CQCommon.UI;

@@ -6,7 +6,6 @@ using jp.co.Fentatro.Momotaro.MasterData;
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.CQCommon.UI;
-using jp.co.Fentatro.CQCommon.Common.ExtensionMethods;
 using UnityEngine.UI;
 
 namespace jp.co.Fentatro.Momotaro.UI{

@@ -1,0 +1,43 @@
+// Starts the game as the example does (scenes registered, "Title" loaded, a fresh data folder) and
+// drives it with the example's input lines; frames run as fast as they can.
+using System;
+using System.IO;
+using jp.co.Fentatro.Momotaro.Game;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameRun : IDisposable
+{
+	public readonly string DataFolder;
+	readonly ExampleInput input = new ExampleInput();
+
+	public GameRun(string dataFolder = null)
+	{
+		EngineLoop.Shutdown();
+		UnityEngine.Random.InitState(1);
+		DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Application.DataFolder = DataFolder;
+		GameScenes.Register();
+		EngineLoop.LoadScene("Title");
+	}
+
+	/// <summary>Carries out example input lines; a mistake fails the test.</summary>
+	public void Do(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			string why = input.Run(line);
+			Assert.True(why == null, line + ": " + why);
+			EngineLoop.Run(Math.Max(input.Waiting, EngineLoop.FrameTime));
+			input.Waiting = 0;
+		}
+	}
+
+	public string Screen { get { return ExampleInput.Screen(); } }
+
+	public static GameObject Active(string name) { return GameObject.Find(name); }
+
+	public void Dispose() { EngineLoop.Shutdown(); }
+}
