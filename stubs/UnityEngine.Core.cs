@@ -58,7 +58,9 @@ namespace UnityEngine
 				if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			var result = (Object[])Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) result[i] = found[i];
+			return result;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
