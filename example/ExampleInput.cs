@@ -46,6 +46,7 @@ public class ExampleInput
 		}
 	}
 
+	// the newest of that name: the popup on top
 	static GameObject FindActive(string name)
 	{
 		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name == name);
@@ -61,7 +62,8 @@ public class ExampleInput
 
 	static string Touch(string name)
 	{
-		GameObject target = FindActive(name);
+		// the oldest of that name: where world objects overlap, a touch reaches the oldest
+		GameObject target = GameObject.Find(name);
 		if (target == null) return "no active object named " + name;
 		Camera camera = Camera.main;
 		if (camera == null) return "no camera";

@@ -109,13 +109,15 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy
+		public bool activeInHierarchy { get { return !isAsset && activeInTree; } }
+		// active up to the root; a prefab's children are looked at this way too
+		internal bool activeInTree
 		{
 			get
 			{
-				if (destroyed || isAsset || !active) return false;
+				if (destroyed || !active) return false;
 				Transform p = transform.parent;
-				return p == null || p.gameObject.activeInHierarchy;
+				return p == null || p.gameObject.activeInTree;
 			}
 		}
 		public bool isStatic { get; set; }
@@ -184,7 +186,7 @@ namespace UnityEngine
 		}
 		static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list)
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
+			if (!includeInactive && !go.activeInTree) return;
 			list.AddRange(go.GetComponents(type));
 			foreach (Transform child in go.transform.children) Collect(child.gameObject, type, includeInactive, list);
 		}
@@ -404,7 +406,9 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Valid(value); } }
+		// the engine takes a zero quaternion (new Quaternion()) as no rotation
+		static Quaternion Valid(Quaternion q) { return q.x == 0 && q.y == 0 && q.z == 0 && q.w == 0 ? Quaternion.identity : q; }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale); } }
 		public Vector3 position
@@ -415,7 +419,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentTransform == null ? m_LocalRotation : parentTransform.rotation * m_LocalRotation; }
-			set { m_LocalRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			set { m_LocalRotation = parentTransform == null ? Valid(value) : Quaternion.Inverse(parentTransform.rotation) * Valid(value); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }

@@ -213,8 +213,8 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
-			string key = path + "|" + type.Name;
-			if (loaded.TryGetValue(key, out Object cached)) return cached;
+			string key = registered.ContainsKey(path) ? path : path + "|" + type.Name;
+			if (loaded.TryGetValue(key, out Object cached)) return type.IsInstanceOfType(cached) ? cached : null;
 			Object result = null;
 			if (registered.TryGetValue(path, out Func<Object> make)) result = make();
 			else if (File.Exists(Path.Combine(Root, path + ".json"))) result = LoadData(Path.Combine(Root, path + ".json"));
@@ -223,9 +223,8 @@ namespace UnityEngine
 				if (type == typeof(Texture2D) || type == typeof(Texture)) result = new Texture2D(1, 1) { name = Path.GetFileName(path) };
 				else if (type == typeof(Sprite) || type == typeof(Object)) result = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, Path.GetFileName(path));
 			}
-			if (result != null && !type.IsInstanceOfType(result)) result = null;
 			loaded[key] = result;
-			return result;
+			return type.IsInstanceOfType(result) ? result : null;
 		}
 
 		public static T[] LoadAll<T>(string path) where T : Object

@@ -11,6 +11,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 		{
 			EngineLoop.RegisterScene("Title", TitleSceneSetup.Build);
 			EngineLoop.RegisterScene("InGame", InGameSceneSetup.Build);
+			InGameSceneSetup.RegisterCharacters();
 		}
 	}
 }

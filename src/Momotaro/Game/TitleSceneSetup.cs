@@ -3,6 +3,7 @@
  * and "tap to start", the scene loader and fade, and the managers that carry over into InGame.
  */
 using jp.co.Fentatro.CQCommon.Common;
+using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.CQCommon.UI;
 using jp.co.Fentatro.Momotaro.Common;
 using jp.co.Fentatro.Momotaro.MasterData;
@@ -32,6 +33,11 @@ namespace jp.co.Fentatro.Momotaro.Game
 			GameObject initializer = Obj("SingletonInitializer", managers.transform);
 			initializer.AddComponent<ResourceManager>();
 			initializer.AddComponent<SingletonInitializer>();
+			GameObject ads = Obj("AdsManager", managers.transform);
+			Obj("HomeFooterBanner", ads.transform).AddComponent<AMoAdController>();
+			Obj("HomeHeaderBanner", ads.transform).AddComponent<AndCController>();
+			ads.AddComponent<AdsPublishChecker>();
+			ads.AddComponent<AdsManager>();
 
 			GameObject fade = Obj("FadeManager");
 			Transform fadeCanvas = UIObject("FadeCanvas", fade.transform).transform;
