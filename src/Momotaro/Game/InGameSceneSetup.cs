@@ -15,8 +15,13 @@ using static jp.co.Fentatro.Momotaro.Game.SceneBuilder;
 
 namespace jp.co.Fentatro.Momotaro.Game
 {
-	public static class InGameSceneSetup
+	public static partial class InGameSceneSetup
 	{
+		// 物語の本、エンディング、デバッグメニュー(InGameSceneSetup.Book.cs)
+		static partial void AddBookParts(InGameSceneManager manager, Transform canvas);
+		// お香、プレゼント、購入、シェア、図鑑(InGameSceneSetup.Shop.cs)
+		static partial void AddShopParts(InGameSceneManager manager, Transform canvas, ItemMenu itemMenu);
+
 		public static void Build()
 		{
 			// シーンマネージャーは最初に作る(ロード後にゲージと背景がレベルを読む)
@@ -116,6 +121,8 @@ namespace jp.co.Fentatro.Momotaro.Game
 				"incenseCount", incenseCount.gameObject, "background", background, "mainMenu", mainMenu,
 				"itemMenu", itemMenuObject, "adMovie", adMovie, "adUtility", GameObject.Find("AdfurikunUtility"),
 				"fadePanel", fadePanel.gameObject);
+			AddBookParts(manager, canvas);
+			AddShopParts(manager, canvas, itemMenu);
 		}
 
 		/// <summary>鬼とプレイヤーのプレハブ(Resources/Characters)</summary>
