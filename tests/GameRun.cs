@@ -41,3 +41,27 @@ public sealed class GameRun : IDisposable
 
 	public void Dispose() { EngineLoop.Shutdown(); }
 }
+
+public static class GameRunSteps
+{
+	/// <summary>From the title into InGame.</summary>
+	public static GameRun ToInGame(this GameRun game)
+	{
+		game.Do("wait 2.5", "click TapToStart", "wait 2");
+		return game;
+	}
+
+	/// <summary>A first play: into InGame, the opening story skipped, the talk closed.</summary>
+	public static GameRun PastOpening(this GameRun game)
+	{
+		game.ToInGame().Do("wait 4", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
+		return game;
+	}
+
+	/// <summary>Two touches on the oldest oni, as a finger would, until it is gone.</summary>
+	public static GameRun DefeatOni(this GameRun game)
+	{
+		game.Do("touch oni(Clone)", "wait 2", "touch oni(Clone)", "wait 3");
+		return game;
+	}
+}

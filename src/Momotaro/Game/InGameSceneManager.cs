@@ -253,7 +253,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 
 
 
-            double count = elapsedTime / ((ExTargetSpowner)targetSpowner).timeOut;
+            double count = Math.Floor(elapsedTime / ((ExTargetSpowner)targetSpowner).timeOut);
             Debug.Log("Count:" + count);
             if (10 < (count + SingletonMonoBehaviour<StoryDataManager>.Instance.CurrentCharacterCount))
             {
