@@ -15,17 +15,17 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		// persistent listeners: (target, method), remapped by Instantiate; runtime ones: delegates
-		[NonSerialized] internal List<KeyValuePair<Object, MethodInfo>> persistent = new List<KeyValuePair<Object, MethodInfo>>();
+		// persistent listeners: (target, method, argument set in the scene or null), remapped by Instantiate; runtime ones: delegates
+		[NonSerialized] internal List<(Object target, MethodInfo method, object arg)> persistent = new List<(Object, MethodInfo, object)>();
 		[NonSerialized] protected List<Delegate> calls = new List<Delegate>();
 
-		internal void AddPersistent(Delegate call) { persistent.Add(new KeyValuePair<Object, MethodInfo>((Object)call.Target, call.Method)); }
+		internal void AddPersistent(Delegate call, object arg = null) { persistent.Add(((Object)call.Target, call.Method, arg)); }
 
 		internal UnityEventBase CopyPersistent(Dictionary<Object, Object> map)
 		{
 			var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
 			foreach (var p in persistent)
-				copy.persistent.Add(new KeyValuePair<Object, MethodInfo>(map != null && map.TryGetValue(p.Key, out Object m) ? m : p.Key, p.Value));
+				copy.persistent.Add((map != null && map.TryGetValue(p.target, out Object m) ? m : p.target, p.method, p.arg));
 			return copy;
 		}
 
@@ -36,8 +36,8 @@ namespace UnityEngine.Events
 		{
 			foreach (var p in persistent.ToArray())
 			{
-				if (!p.Key) continue;
-				p.Value.Invoke(p.Key, p.Value.GetParameters().Length == 0 ? null : args);
+				if (!p.target) continue;
+				p.method.Invoke(p.target, p.method.GetParameters().Length == 0 ? null : p.arg != null ? new[] { p.arg } : args);
 			}
 			foreach (Delegate d in calls.ToArray())
 			{
@@ -81,5 +81,7 @@ namespace UnityEditor.Events
 	{
 		public static void AddPersistentListener(UnityEvent ev, UnityAction call) { ev.AddPersistent(call); }
 		public static void AddPersistentListener<T0>(UnityEvent<T0> ev, UnityAction<T0> call) { ev.AddPersistent(call); }
+		public static void AddVoidPersistentListener(UnityEventBase ev, UnityAction call) { ev.AddPersistent(call); }
+		public static void AddIntPersistentListener(UnityEventBase ev, UnityAction<int> call, int argument) { ev.AddPersistent(call, argument); }
 	}
 }
