@@ -1,7 +1,9 @@
 // Starts the game as the example does (scenes registered, "Title" loaded, a fresh data folder) and
 // drives it with the example's input lines; frames run as fast as they can.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.Momotaro.Game;
 using UnityEngine;
 using Xunit;
@@ -55,6 +57,17 @@ public static class GameRunSteps
 	public static GameRun PastOpening(this GameRun game)
 	{
 		game.ToInGame().Do("wait 4", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
+		return game;
+	}
+
+	/// <summary>A saved game past the opening and the tutorial (plus the given saved values), resumed into InGame.</summary>
+	public static GameRun Resumed(params object[] saved)
+	{
+		var game = new GameRun();
+		var data = new Dictionary<string, object> { { "isTutorial", false }, { "storyViewCount", 1 } };
+		for (int i = 0; i < saved.Length; i += 2) data[(string)saved[i]] = saved[i + 1];
+		PlayDataManager.Instance.Save(typeof(StoryDataManager).FullName, data);
+		game.Do("wait 2.5", "click TapToStart", "wait 3");
 		return game;
 	}
 

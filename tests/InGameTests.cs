@@ -109,13 +109,18 @@ public class InGameTests
 	}
 
 	[Fact]
-	public void MusicAndEffectsGoToTheSoundManager()
+	public void MusicAndEffectsGoToTheSoundManagerAndBannersHideBehindPopups()
 	{
-		using (var game = new GameRun().PastOpening())
+		using (var game = GameRunSteps.Resumed())
 		{
+			var banner = GameRun.Active("AdfurikunUtility").GetComponent<AdfurikunUtility>();
 			Assert.Equal("GamePlay", SoundManager.CurrentLevel);
 			game.Do("touch oni(Clone)", "wait 0.1");
 			Assert.Equal("se_oni_hit", SoundManager.LastSFX);
+			game.Do("click Item", "wait 0.5");
+			Assert.False(banner.BannerShown);
+			game.Do("click IncenseCloseButton", "wait 1");
+			Assert.True(banner.BannerShown);
 		}
 	}
 }

@@ -15,23 +15,10 @@ public class ShopTests
 {
 	static StoryDataManager Story { get { return StoryDataManager.Instance; } }
 
-	/// <summary>A saved game past the opening and the tutorial (plus the given saved values), resumed into InGame.</summary>
-	static GameRun Resumed(params object[] saved)
-	{
-		var game = new GameRun();
-		var data = new Dictionary<string, object> { { "isTutorial", false }, { "storyViewCount", 1 } };
-		for (int i = 0; i < saved.Length; i += 2) data[(string)saved[i]] = saved[i + 1];
-		PlayDataManager.Instance.Save(typeof(StoryDataManager).FullName, data);
-		game.Do("wait 2.5", "click TapToStart", "wait 3");
-		return game;
-	}
-
-	static void DefeatOni(GameRun game) { game.Do("touch oni(Clone)", "wait 2", "touch oni(Clone)", "wait 3"); }
-
 	[Fact]
 	public void IncenseBlueSpawnsAWaveRedDoublesExpUntilTheClearAndNoneInStockIsTold()
 	{
-		using (var game = Resumed("stageClearCount", 9, "currentCharacterCount", 5, "stockIncense", new Dictionary<int, int> { { 0, 1 }, { 1, 1 } }))
+		using (var game = GameRunSteps.Resumed("stageClearCount", 9, "currentCharacterCount", 5, "stockIncense", new Dictionary<int, int> { { 0, 1 }, { 1, 1 } }))
 		{
 			Assert.True(Story.CurrentCharacterCount < 10);
 			game.Do("click IncenseMenuButton", "click BlueIncense", "click NoticeYesButton", "wait 1");
@@ -41,9 +28,9 @@ public class ShopTests
 
 			game.Do("click IncenseMenuButton", "click RedIncense", "click NoticeYesButton", "wait 1");
 			Assert.Equal(0, Story.StockIncense[1]);
-			DefeatOni(game);
+			game.DefeatOni();
 			Assert.Equal(6, GameLevelManager.Instance.CurrentExp);
-			DefeatOni(game);
+			game.DefeatOni();
 			Assert.Equal(2, GameLevelManager.Instance.Level);
 			Assert.False(Story.UsedRedIncense);
 
@@ -55,7 +42,7 @@ public class ShopTests
 	[Fact]
 	public void PresentVideoGivesOneBlueIncenseEachTime()
 	{
-		using (var game = Resumed())
+		using (var game = GameRunSteps.Resumed())
 		{
 			game.Do("click Present", "wait 0.5", "click PlayButton", "wait 0.5");
 			Assert.Equal(1, Story.StockIncense[0]);
@@ -69,7 +56,7 @@ public class ShopTests
 	[Fact]
 	public void BuyingIsAnsweredUnpaidAndOnlyAPaidStoreGivesFive()
 	{
-		using (var game = Resumed())
+		using (var game = GameRunSteps.Resumed())
 		{
 			game.Do("click Item", "wait 0.5");
 			Assert.Contains("BuyBlueIncensePrice: 1 incense for 120", game.Screen);
@@ -90,7 +77,7 @@ public class ShopTests
 	[Fact]
 	public void SharingGivesIncenseAndTheIncensePanelShareWaitsForItsCooldown()
 	{
-		using (var game = Resumed())
+		using (var game = GameRunSteps.Resumed())
 		{
 			game.Do("click Item", "wait 0.5", "click TwitterButton", "wait 0.5");
 			Assert.Equal(1, Story.StockIncense[0]);
@@ -116,7 +103,7 @@ public class ShopTests
 	[Fact]
 	public void CollectionBookShowsUsedItemsOpensTheirCardReplaysEndingsAndSavesTheVolume()
 	{
-		using (var game = Resumed("usedItems", new List<string> { "item_3" }))
+		using (var game = GameRunSteps.Resumed("usedItems", new List<string> { "item_3" }))
 		{
 			game.Do("click CollectionBook", "wait 1");
 			ItemImage[] tiles = UnityEngine.Object.FindObjectsOfType<ItemImage>();
