@@ -21,8 +21,6 @@ namespace UnityEngine
 		[NonSerialized] readonly int instanceId = ++nextId;
 
 		public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
 		public override int GetHashCode() { return instanceId; }
@@ -39,7 +37,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj) EngineLoop.ScheduleDestroy(obj, Time.time + t); }
-		public static void DestroyImmediate(Object obj) { if (obj) EngineLoop.DestroyNow(obj); }
 		public static void DestroyObject(Object obj) { Destroy(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -120,7 +117,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInTree;
 			}
 		}
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -137,7 +133,6 @@ namespace UnityEngine
 				if (activeInHierarchy) EngineLoop.Activated(this);
 			}
 		}
-		public void SetActiveRecursively(bool state) { SetActive(state); }
 
 		internal void Attach(Component c)
 		{
@@ -239,8 +234,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineLoop.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
+		public static GameObject FindGameObjectWithTag(string tag) { return EngineLoop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
 	}
 
 	public class Component : Object
@@ -264,7 +258,6 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return owner.tag == t; }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -287,12 +280,9 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool awoken, started;
-		public bool useGUILayout { get; set; }
 
-		public static void print(object message) { Debug.Log(message); }
 
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
 		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
@@ -309,7 +299,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.Holds(routine)); }
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 	}
 
 	public class YieldInstruction { }
@@ -346,7 +335,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		internal string sceneName;
 	}
 
@@ -379,7 +367,6 @@ namespace UnityEngine
 			if (wasActive && !nowActive) EngineLoop.Deactivated(gameObject);
 			else if (!wasActive && nowActive) EngineLoop.Activated(gameObject);
 		}
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (parentTransform == null) return;
@@ -387,9 +374,6 @@ namespace UnityEngine
 			list.Remove(this);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 
 		public Transform Find(string n)
 		{
@@ -402,11 +386,9 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string n) { return Find(n); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Valid(value); } }
 		// the engine takes a zero quaternion (new Quaternion()) as no rotation
 		static Quaternion Valid(Quaternion q) { return q.x == 0 && q.y == 0 && q.z == 0 && q.w == 0 ? Quaternion.identity : q; }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
@@ -433,12 +415,8 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
-		public void Translate(Vector3 v) { position += rotation * v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 euler) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 target) { if (target != position) rotation = Quaternion.LookRotation(target - position); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

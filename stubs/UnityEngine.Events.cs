@@ -29,8 +29,6 @@ namespace UnityEngine.Events
 			return copy;
 		}
 
-		public int GetPersistentEventCount() { return persistent.Count; }
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		protected void InvokeAll(object[] args)
 		{

@@ -24,15 +24,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }
-		public static float unscaledTime { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float realtimeSinceStartup { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get; private set; }
-		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; frameCount++; }
-		internal static void Reset() { deltaTime = 0; time = 0; frameCount = 0; timeScale = 1f; }
+		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; }
+		internal static void Reset() { deltaTime = 0; time = 0; timeScale = 1f; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -42,9 +38,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
@@ -57,20 +51,14 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return current.ToArray(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static float GetAxis(string axisName) { return 0f; }
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		/// <summary>Not a Unity API: a finger taps the screen at p during the next frame (it also presses mouse button 0, as on a phone).</summary>
-		public static void Tap(Vector2 p) { queued.Add(new Touch { fingerId = 0, position = p, phase = TouchPhase.Began, tapCount = 1 }); }
+		public static void Tap(Vector2 p) { queued.Add(new Touch { fingerId = 0, position = p, phase = TouchPhase.Began }); }
 		/// <summary>Not a Unity API: a key is down during the next frame.</summary>
-		public static void PressKey(KeyCode key) { queuedKeys.Add(key); }
 
 		internal static void BeginFrame()
 		{
@@ -87,7 +75,7 @@ namespace UnityEngine
 		{
 			// a tap lifts its finger in the frame after it began
 			foreach (Touch t in current.Where(t => t.phase == TouchPhase.Began))
-				queued.Add(new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Ended, tapCount = 1 });
+				queued.Add(new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Ended });
 		}
 		internal static void Reset() { queued.Clear(); queuedKeys.Clear(); current = new Touch[0]; keys.Clear(); }
 	}
@@ -100,10 +88,6 @@ namespace UnityEngine
 		public static int height { get { return 1334; } }
 		public static bool autorotateToLandscapeLeft { get; set; }
 		public static bool autorotateToLandscapeRight { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -123,14 +107,7 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return Folder("persistent"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }
-		public static string dataPath { get { return Folder("data"); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static string version { get { return "1.0"; } }
-		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
 		public static string loadedLevelName { get { return EngineLoop.CurrentScene; } }
 		/// <summary>Not a Unity API: set by Quit, read by the example to stop.</summary>
 		public static bool QuitRequested { get; set; }
@@ -168,10 +145,8 @@ namespace UnityEngine
 		internal static void Reload() { values = null; }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Values[key] = JsonSerializer.SerializeToElement(value); }
-		public static void SetFloat(string key, float value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 		public static void SetString(string key, string value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 		public static int GetInt(string key, int defaultValue = 0)
 		{
@@ -234,7 +209,6 @@ namespace UnityEngine
 			return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
 		}
 
-		public static void UnloadUnusedAssets() { }
 
 		static Object LoadData(string file)
 		{
@@ -284,7 +258,6 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; color = source.color; }
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
 	}
@@ -302,7 +275,6 @@ namespace UnityEngine
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 		public int sortingOrder { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class SpriteRenderer : Renderer
 	{
@@ -310,7 +282,6 @@ namespace UnityEngine
 		[SerializeField] Color m_Color = Color.white;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
-		public bool flipX { get; set; }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
@@ -322,9 +293,7 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger { get; set; }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 	}
 	public class BoxCollider : Collider
 	{
@@ -347,7 +316,6 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 		public Vector3 velocity { get; set; }
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += force; }
 		public void AddExplosionForce(float force, Vector3 position, float radius) { AddExplosionForce(force, position, radius, 0f); }
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards) { velocity += (transform.position - position).normalized * force; }
 	}
@@ -406,11 +374,7 @@ namespace UnityEngine
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float depth { get; set; }
-		public Color backgroundColor { get; set; }
-		public CameraClearFlags clearFlags { get; set; }
 		public RenderTexture targetTexture { get; set; }
-		public int cullingMask { get; set; } = -1;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
@@ -459,10 +423,8 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
+		public void Play() { }
+		public void Stop() { }
 	}
 	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
 
@@ -472,14 +434,11 @@ namespace UnityEngine
 		public float startSpeed { get; set; } = 5f;
 		public float startLifetime { get; set; } = 5f;
 		public float gravityModifier { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 	public class Animator : Behaviour
 	{
-		public void SetTrigger(string name) { }
-		public void SetBool(string name, bool value) { }
 		public void Play(string stateName) { }
 		public float speed { get; set; } = 1f;
 	}
@@ -493,7 +452,6 @@ namespace UnityEngine
 		public bool SetDestination(Vector3 target) { destination = target; return true; }
 		public void Stop() { }
 		public void Resume() { }
-		public bool isStopped { get; set; }
 	}
 
 	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
