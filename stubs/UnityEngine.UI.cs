@@ -258,8 +258,10 @@ namespace UnityEngine.UI
 		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
 		[SerializeField] Vector2 m_NormalizedPosition;
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public bool horizontal { get; set; } = true;
-		public bool vertical { get; set; } = true;
+		[SerializeField] bool m_Horizontal = true;
+		[SerializeField] bool m_Vertical = true;
+		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
+		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 		public Vector2 velocity { get; set; }
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 		public Vector2 normalizedPosition { get { return m_NormalizedPosition; } set { m_NormalizedPosition = value; onValueChanged.Invoke(value); } }

@@ -26,6 +26,11 @@ namespace jp.co.Fentatro.CQCommon.Common
             }
         }
 
+        public void Clear()
+        {
+            data.Clear();
+        }
+
         public T Load<T>(string className, string key, T defaultValue = default(T))
         {
             if (data.ContainsKey(className + key))

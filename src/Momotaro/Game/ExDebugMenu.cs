@@ -53,6 +53,8 @@ namespace jp.co.Fentatro.Momotaro.Game
         public void DeleteData() {
             PlayerPrefs.DeleteAll();
             Debug.Log("Delete All Data Of PlayerPrefs!!");
+            PlayDataManager.Instance.Data.Clear();
+            SingletonMonoBehaviour<BaseInGameSceneManager>.Instance.Load();
             SingletonMonoBehaviour<BaseInGameSceneManager>.Instance.RestartGame();
         }
     }

@@ -1,0 +1,132 @@
+using System.Linq;
+using jp.co.Fentatro.CQCommon.Game;
+using jp.co.Fentatro.Momotaro.Game;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BookTests
+{
+	static string TextOf(string name) { return GameRun.Active(name).GetComponent<Text>().text; }
+	static string SpriteOf(string name) { return GameRun.Active(name).GetComponent<Image>().sprite.name; }
+
+	static GameRun PastOpening(GameRun game)
+	{
+		game.Do("wait 2.5", "click TapToStart", "wait 6", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
+		return game;
+	}
+
+	static void DefeatOni(GameRun game) { game.Do("touch oni(Clone)", "wait 2", "touch oni(Clone)", "wait 3"); }
+
+	/// <summary>Book, the page with the item, enter it, read its line and use the item.</summary>
+	static void UseItem(GameRun game)
+	{
+		game.Do("click Book", "wait 2", "click GoImage", "wait 1", "click EnterButton", "wait 7",
+			"click NextTextButton", "wait 1", "click UseItemButton", "wait 3", "click NextTextButton", "wait 1");
+	}
+
+	static void ClearByDebugMenu(GameRun game) { game.Do("click ForceLevelUp", "wait 3", "click OkButton", "wait 3", "click OkButton", "wait 2"); }
+
+	[Fact]
+	public void UsingTheWonItemRewritesThePageAndStartsTheNextStage()
+	{
+		using (var game = PastOpening(new GameRun()))
+		{
+			DefeatOni(game); DefeatOni(game); DefeatOni(game);
+			game.Do("click OkButton", "wait 3", "click OkButton", "wait 2");
+			UseItem(game);
+			Assert.Equal("story_1_13", SpriteOf("StoryImage"));
+			Assert.Equal("Page 3 rewritten with Item 2.", TextOf("StoryText(Clone)"));
+			Assert.Equal("item_2", StoryDataManager.Instance.UsedItem);
+			Assert.Equal(1, StoryDataManager.Instance.UsedItemCount);
+			Assert.True(StoryDataManager.Instance.ValidSpown);
+			Assert.False(StoryDataManager.Instance.CheckUsedAnItem);
+			game.Do("click NextTextButton", "wait 1", "click NextButton", "wait 3");
+			Assert.Equal("Stage:2", TextOf("StageText"));
+			Assert.Equal("bg_2", GameRun.Active("Background").GetComponent<SpriteRenderer>().sprite.name);
+			Assert.Equal(10, Object.FindObjectsOfType<ExTargetController>().Count(c => !(c is PlayerTargetController)));
+		}
+	}
+
+	[Fact]
+	public void FromStageFourTheSharePopupComesBeforeNext()
+	{
+		using (var game = PastOpening(new GameRun()))
+		{
+			for (int level = 1; level <= 3; level++)
+			{
+				ClearByDebugMenu(game);
+				UseItem(game);
+				if (level < 3) game.Do("click NextTextButton", "wait 1", "click NextButton", "wait 4", "click TalkButton", "wait 2");
+			}
+			game.Do("click NextTextButton", "wait 1");
+			Assert.Null(GameRun.Active("NextButton"));
+			game.Do("click ShareCloseButton", "wait 1");
+			Assert.NotNull(GameRun.Active("NextButton"));
+		}
+	}
+
+	[Fact]
+	public void AFirstPlayPagesThroughTheLevelOneTutorialLines()
+	{
+		using (var game = PastOpening(new GameRun()))
+		{
+			Assert.Equal("Stage 1. Tap an oni twice to beat it!", TextOf("NavigationText"));
+			game.Do("click NavigationPanel");
+			DefeatOni(game);
+			Assert.Equal("You beat an oni!", TextOf("NavigationText"));
+			Assert.NotNull(GameRun.Active("NavigationArrow5"));
+			game.Do("wait 2", "click NavigationPanel");
+			DefeatOni(game); DefeatOni(game);
+			Assert.Equal("The gauge is full! Open the book.", TextOf("NavigationText"));
+			Assert.NotNull(GameRun.Active("NavigationArrow1"));
+			game.Do("click OkButton", "wait 3", "click OkButton", "wait 2", "click Book", "wait 2");
+			Assert.Equal("Pick the page to rewrite.", TextOf("BookNavigationText"));
+			game.Do("click GoImage", "wait 1", "click EnterButton", "wait 7", "click NextTextButton", "wait 1");
+			Assert.Equal("Use your item on this page.", TextOf("StoryNavigationText"));
+		}
+	}
+
+	[Fact]
+	public void TheLastItemPlaysTheEndingThenTheSecondLapStarts()
+	{
+		using (var game = PastOpening(new GameRun()))
+		{
+			game.Do("click ForceMaxLevelUp", "wait 5", "click OkButton", "wait 3", "click OkButton", "wait 3");
+			game.Do("click GoImage", "wait 1", "click EnterButton", "wait 7", "click NextTextButton", "wait 1", "click UseItemButton", "wait 3");
+			for (int i = 0; i < 7; i++) game.Do("click NextTextButton", "wait 2");
+			Assert.Equal("And they lived happily ever after.", TextOf("StoryText(Clone)"));
+			game.Do("click NextTextButton", "wait 6");
+			Assert.NotNull(GameRun.Active("EndingPanel(Clone)"));
+			game.Do("wait 2", "click EndingCloseButton", "wait 4", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
+			Assert.Equal(1, GameLevelManager.Instance.Level);
+			DefeatOni(game); DefeatOni(game); DefeatOni(game);
+			game.Do("click OkButton", "wait 3");
+			Assert.Equal("Item 2+ Get!!", TextOf("ItemName"));
+		}
+	}
+
+	[Fact]
+	public void TheDebugMenuForcesClearsAndDeletesTheSavedGame()
+	{
+		string folder;
+		using (var game = PastOpening(new GameRun()))
+		{
+			folder = game.DataFolder;
+			game.Do("click ForceLevelUp", "wait 3");
+			Assert.Equal(2, GameLevelManager.Instance.Level);
+			Assert.Equal("Oni 1を倒した！", TextOf("Message"));
+			game.Do("click ForceMaxLevelUp", "wait 5");
+			Assert.Equal("Stage:Clear", TextOf("StageLabel"));
+			Assert.Equal("Oni 9を倒した！", TextOf("Message"));
+			game.Do("click DeleteData", "wait 3", "click EndingCloseButton", "wait 2", "quit");
+		}
+		using (var game = new GameRun(folder))
+		{
+			game.Do("wait 2.5", "click TapToStart", "wait 3");
+			Assert.Equal(1, GameLevelManager.Instance.Level);
+			Assert.Equal(0, StoryDataManager.Instance.StageClearCount);
+			Assert.Equal(0, StoryDataManager.Instance.StoryViewCount);
+		}
+	}
+}
