@@ -10,14 +10,6 @@ public class BookTests
 	static string TextOf(string name) { return GameRun.Active(name).GetComponent<Text>().text; }
 	static string SpriteOf(string name) { return GameRun.Active(name).GetComponent<Image>().sprite.name; }
 
-	static GameRun PastOpening(GameRun game)
-	{
-		game.Do("wait 2.5", "click TapToStart", "wait 6", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
-		return game;
-	}
-
-	static void DefeatOni(GameRun game) { game.Do("touch oni(Clone)", "wait 2", "touch oni(Clone)", "wait 3"); }
-
 	/// <summary>Book, the page with the item, enter it, read its line and use the item.</summary>
 	static void UseItem(GameRun game)
 	{
@@ -30,9 +22,9 @@ public class BookTests
 	[Fact]
 	public void UsingTheWonItemRewritesThePageAndStartsTheNextStage()
 	{
-		using (var game = PastOpening(new GameRun()))
+		using (var game = new GameRun().PastOpening())
 		{
-			DefeatOni(game); DefeatOni(game); DefeatOni(game);
+			game.DefeatOni().DefeatOni().DefeatOni();
 			game.Do("click OkButton", "wait 3", "click OkButton", "wait 2");
 			UseItem(game);
 			Assert.Equal("story_1_13", SpriteOf("StoryImage"));
@@ -51,7 +43,7 @@ public class BookTests
 	[Fact]
 	public void FromStageFourTheSharePopupComesBeforeNext()
 	{
-		using (var game = PastOpening(new GameRun()))
+		using (var game = new GameRun().PastOpening())
 		{
 			for (int level = 1; level <= 3; level++)
 			{
@@ -59,9 +51,13 @@ public class BookTests
 				UseItem(game);
 				if (level < 3) game.Do("click NextTextButton", "wait 1", "click NextButton", "wait 4", "click TalkButton", "wait 2");
 			}
+			int stock = StoryDataManager.Instance.StockIncense[0];
 			game.Do("click NextTextButton", "wait 1");
 			Assert.Null(GameRun.Active("NextButton"));
-			game.Do("click ShareCloseButton", "wait 1");
+			game.Do("click ShareTwitterButton", "wait 0.5");
+			Assert.Equal(stock + 3, StoryDataManager.Instance.StockIncense[0]);
+			Assert.Contains("NoticeMessage: シェアに成功しました", game.Screen);
+			game.Do("click NoticeOkButton", "wait 1");
 			Assert.NotNull(GameRun.Active("NextButton"));
 		}
 	}
@@ -69,15 +65,15 @@ public class BookTests
 	[Fact]
 	public void AFirstPlayPagesThroughTheLevelOneTutorialLines()
 	{
-		using (var game = PastOpening(new GameRun()))
+		using (var game = new GameRun().PastOpening())
 		{
 			Assert.Equal("Stage 1. Tap an oni twice to beat it!", TextOf("NavigationText"));
 			game.Do("click NavigationPanel");
-			DefeatOni(game);
+			game.DefeatOni();
 			Assert.Equal("You beat an oni!", TextOf("NavigationText"));
 			Assert.NotNull(GameRun.Active("NavigationArrow5"));
 			game.Do("wait 2", "click NavigationPanel");
-			DefeatOni(game); DefeatOni(game);
+			game.DefeatOni().DefeatOni();
 			Assert.Equal("The gauge is full! Open the book.", TextOf("NavigationText"));
 			Assert.NotNull(GameRun.Active("NavigationArrow1"));
 			game.Do("click OkButton", "wait 3", "click OkButton", "wait 2", "click Book", "wait 2");
@@ -90,7 +86,7 @@ public class BookTests
 	[Fact]
 	public void TheLastItemPlaysTheEndingThenTheSecondLapStarts()
 	{
-		using (var game = PastOpening(new GameRun()))
+		using (var game = new GameRun().PastOpening())
 		{
 			game.Do("click ForceMaxLevelUp", "wait 5", "click OkButton", "wait 3", "click OkButton", "wait 3");
 			game.Do("click GoImage", "wait 1", "click EnterButton", "wait 7", "click NextTextButton", "wait 1", "click UseItemButton", "wait 3");
@@ -100,7 +96,7 @@ public class BookTests
 			Assert.NotNull(GameRun.Active("EndingPanel(Clone)"));
 			game.Do("wait 2", "click EndingCloseButton", "wait 4", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
 			Assert.Equal(1, GameLevelManager.Instance.Level);
-			DefeatOni(game); DefeatOni(game); DefeatOni(game);
+			game.DefeatOni().DefeatOni().DefeatOni();
 			game.Do("click OkButton", "wait 3");
 			Assert.Equal("Item 2+ Get!!", TextOf("ItemName"));
 		}
@@ -110,7 +106,7 @@ public class BookTests
 	public void TheDebugMenuForcesClearsAndDeletesTheSavedGame()
 	{
 		string folder;
-		using (var game = PastOpening(new GameRun()))
+		using (var game = new GameRun().PastOpening())
 		{
 			folder = game.DataFolder;
 			game.Do("click ForceLevelUp", "wait 3");

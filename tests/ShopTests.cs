@@ -92,11 +92,6 @@ public class ShopTests
 			game.Do("wait 0.5");
 			Assert.NotNull(GameRun.Active("TwitterButton"));
 
-			game.Do("click IncenseCloseButton", "wait 1");
-			OverlayManager.Instance.AddItem(InGameSceneSetup.SharePanelPrefab());
-			game.Do("wait 0.5", "click ShareTwitterButton", "wait 0.5");
-			Assert.Equal(4, Story.StockIncense[0]);
-			Assert.Contains("NoticeMessage: シェアに成功しました", game.Screen);
 		}
 	}
 

@@ -5,7 +5,6 @@
  * objects that the clear of the last stage reports to.
  */
 using System.Reflection;
-using jp.co.Fentatro.CQCommon.Analytics;
 using jp.co.Fentatro.CQCommon.UI;
 using jp.co.Fentatro.Momotaro.Common;
 using jp.co.Fentatro.Momotaro.UI;
@@ -34,9 +33,8 @@ namespace jp.co.Fentatro.Momotaro.Game
 			Button("ForceMaxLevelUp", debugButtons.transform, debugMenu.ForceMaxLevelUp);
 			Button("DeleteData", debugButtons.transform, debugMenu.DeleteData);
 
-			// 解析(全ステージクリアの送信)
+			// 解析(CGoogleAnalytics)が画面の判定に使うカメラ切り替え
 			GameObject mainCamera = GameObject.Find("MainCamera");
-			Obj("GoogleAnalytics").AddComponent<CGoogleAnalytics>();
 			Add<CQCommon.Game.CameraChanger>(Obj("AnalyticsCameraChanger"), "cameraBase", mainCamera.transform,
 				"cameraOnigashima", Obj("OnigashimaCamera", null, false).transform, "captureCamera", mainCamera.transform);
 		}
@@ -88,27 +86,6 @@ namespace jp.co.Fentatro.Momotaro.Game
 				label.navi = Label("BookNavigationText", navigation.transform);
 				panel.navigation = navigation;
 				Set(panel, "navigationPanel", Button("BookNavigationPanel", go.transform, label.OnNextNavigation, false).gameObject);
-				return go;
-			});
-		}
-
-		private static GameObject SharePanelPrefab()
-		{
-			GameObject notice = Prefab(() => {
-				GameObject go = PopUp("ShareNoticePanel", out NoticePanel panel);
-				panel.message = Label("NoticeMessage", go.transform);
-				panel.button1 = Button("NoticeOkButton", go.transform, panel.InvokeOnOkClick);
-				panel.button2 = Button("NoticeCancelButton", go.transform, panel.Close);
-				panel.button3 = Button("NoticeCloseButton", go.transform, panel.InvokeOnOkClick);
-				return go;
-			});
-			return Prefab(() => {
-				GameObject go = PopUp("SharePanel", out SharePanel panel);
-				Set(panel, "infoPanel", notice);
-				Button("TWShareButton", go.transform, panel.OnClickTWShare);
-				Button("FBShareButton", go.transform, panel.OnClickFBShare);
-				Button("LINEShareButton", go.transform, panel.OnClickLINEShare);
-				Button("ShareCloseButton", go.transform, panel.Close);
 				return go;
 			});
 		}

@@ -87,7 +87,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 		}
 
 		/// <summary>物語のシェアポップアップ(ステージ4から、+3)。物語の本の側(InGameSceneSetup.Book.cs)のものと一つにする</summary>
-		public static GameObject SharePanelPrefab()
+		private static GameObject SharePanelPrefab()
 		{
 			GameObject notice = NoticePanelPrefab();
 			return Prefab(() => {

@@ -2,6 +2,7 @@
  * The Title scene as the engine's scene file holds it: the splash, the title screen with its progress
  * and "tap to start", the scene loader and fade, and the managers that carry over into InGame.
  */
+using jp.co.Fentatro.CQCommon.Analytics;
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.CQCommon.UI;
@@ -33,6 +34,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 			GameObject initializer = Obj("SingletonInitializer", managers.transform);
 			initializer.AddComponent<ResourceManager>();
 			initializer.AddComponent<SingletonInitializer>();
+			Obj("GoogleAnalytics", managers.transform).AddComponent<CGoogleAnalytics>();
 			GameObject ads = Obj("AdsManager", managers.transform);
 			Obj("HomeFooterBanner", ads.transform).AddComponent<AMoAdController>();
 			Obj("HomeHeaderBanner", ads.transform).AddComponent<AndCController>();
