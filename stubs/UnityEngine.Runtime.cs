@@ -80,7 +80,6 @@ namespace UnityEngine
 		internal static void Reset() { queued.Clear(); queuedKeys.Clear(); current = new Touch[0]; keys.Clear(); }
 	}
 
-	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, AutoRotation = 5 }
 
 	public static class Screen
 	{
@@ -90,8 +89,6 @@ namespace UnityEngine
 		public static bool autorotateToLandscapeRight { get; set; }
 	}
 
-	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum SystemLanguage { English = 10, Japanese = 22 }
 
 	public static class Application
 	{
@@ -107,7 +104,6 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return Folder("persistent"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string loadedLevelName { get { return EngineLoop.CurrentScene; } }
 		/// <summary>Not a Unity API: set by Quit, read by the example to stop.</summary>
 		public static bool QuitRequested { get; set; }
@@ -151,10 +147,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue;
-		}
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
 		}
 		public static string GetString(string key, string defaultValue = "")
 		{
@@ -263,7 +255,6 @@ namespace UnityEngine
 	}
 	public class Font : Object { }
 	public class AudioClip : Object { public float length { get; set; } }
-	public class Mesh : Object { }
 
 	// ------------------------------------------------------------------ components
 	public class Renderer : Component
@@ -286,8 +277,6 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 	public class Skybox : Behaviour { public Material material { get; set; } }
-	public class LineRenderer : Renderer { }
-	public class MeshFilter : Component { public Mesh mesh { get; set; } }
 
 	public class Collider : Component
 	{
@@ -303,14 +292,6 @@ namespace UnityEngine
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(m_Center), Vector3.Scale(transform.lossyScale, m_Size)); } }
 	}
-	public class SphereCollider : Collider
-	{
-		[SerializeField] float m_Radius = 0.5f;
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		public override Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale * (2 * m_Radius)); } }
-	}
-	public class CapsuleCollider : Collider { }
-	public enum ForceMode { Force, Impulse = 1 }
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
@@ -350,20 +331,12 @@ namespace UnityEngine
 			}
 			return hit.collider != null;
 		}
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			var hits = new List<RaycastHit>();
-			foreach (Collider c in Colliders())
-				if (c.bounds.IntersectRay(ray, out float d)) hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
-			return hits.OrderBy(h => h.distance).ToArray();
-		}
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
 			return Colliders().Where(c => Vector3.Distance(c.bounds.center, position) <= radius + c.bounds.extents.magnitude).ToArray();
 		}
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	/// <summary>A camera looking along its forward axis; orthographic or perspective, over the 750x1334 screen.</summary>
 	public class Camera : Behaviour
@@ -418,15 +391,6 @@ namespace UnityEngine
 		public void Render() { }
 	}
 
-	public class AudioSource : Behaviour
-	{
-		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public bool loop { get; set; }
-		public void Play() { }
-		public void Stop() { }
-	}
-	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
 
 	public class ParticleSystem : Component
 	{

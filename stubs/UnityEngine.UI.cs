@@ -18,8 +18,6 @@ namespace UnityEngine
 		[SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 		public Rect rect { get { return new Rect(-m_SizeDelta.x * m_Pivot.x, -m_SizeDelta.y * m_Pivot.y, m_SizeDelta.x, m_SizeDelta.y); } }
 	}
@@ -27,9 +25,7 @@ namespace UnityEngine
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode { get; set; }
 		public float scaleFactor { get; set; } = 1f;
-		public Camera worldCamera { get; set; }
 		public int sortingOrder { get; set; }
 	}
 	public class CanvasGroup : Component
@@ -37,7 +33,6 @@ namespace UnityEngine
 		[SerializeField] float m_Alpha = 1f;
 		public float alpha { get { return m_Alpha; } set { m_Alpha = value; } }
 		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 }
 
@@ -50,14 +45,12 @@ namespace UnityEngine.EventSystems
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
-	public class BaseEventData { public GameObject selectedObject { get; set; } }
+	public class BaseEventData { }
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public int pointerId { get; set; }
 		public GameObject pointerPress { get; set; }
 	}
 
@@ -128,31 +121,23 @@ namespace UnityEngine.UI
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
-		public void SetAllDirty() { }
 	}
-	public abstract class MaskableGraphic : Graphic { }
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		[SerializeField] string m_Text = "";
 		[SerializeField] Font m_Font;
 		[SerializeField] int m_FontSize = 14;
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public Font font { get { return m_Font; } set { m_Font = value; } }
-		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public TextAnchor alignment { get; set; }
 		public float lineSpacing { get; set; } = 1f;
-		public bool supportRichText { get; set; } = true;
 		public float preferredHeight { get { return (m_Text.Count(c => c == '\n') + 1) * m_FontSize * lineSpacing; } }
-		public float preferredWidth { get { return m_Text.Split('\n').Max(l => l.Length) * m_FontSize; } }
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
@@ -160,19 +145,14 @@ namespace UnityEngine.UI
 		[SerializeField] Type m_Type;
 		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Sprite overrideSprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Type type { get { return m_Type; } set { m_Type = value; } }
-		public FillMethod fillMethod { get; set; }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public bool preserveAspect { get; set; }
-		public void SetNativeSize() { }
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		[SerializeField] Texture m_Texture;
 		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-		public Rect uvRect { get; set; }
 	}
 
 	public static class LayoutUtility
@@ -184,14 +164,13 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } }
+	public class Mask : UIBehaviour { }
 
 	public class Selectable : UIBehaviour
 	{
 		[SerializeField] bool m_Interactable = true;
 		[SerializeField] Graphic m_TargetGraphic;
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public virtual bool IsInteractable()
 		{
@@ -233,8 +212,6 @@ namespace UnityEngine.UI
 		[SerializeField] float m_MaxValue = 1f;
 		[SerializeField] float m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; } }
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public float value
 		{
@@ -247,10 +224,9 @@ namespace UnityEngine.UI
 				m_OnValueChanged.Invoke(v);
 			}
 		}
-		public float normalizedValue { get { return (m_Value - m_MinValue) / (m_MaxValue - m_MinValue); } set { this.value = m_MinValue + value * (m_MaxValue - m_MinValue); } }
 	}
 
-	public class ScrollRect : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDragHandler
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IEndDragHandler
 	{
 		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 		[SerializeField] RectTransform m_Content;
@@ -265,12 +241,8 @@ namespace UnityEngine.UI
 		public Vector2 velocity { get; set; }
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 		public Vector2 normalizedPosition { get { return m_NormalizedPosition; } set { m_NormalizedPosition = value; onValueChanged.Invoke(value); } }
-		public float horizontalNormalizedPosition { get { return m_NormalizedPosition.x; } set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); } }
-		public float verticalNormalizedPosition { get { return m_NormalizedPosition.y; } set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); } }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 		public virtual void OnEndDrag(PointerEventData eventData) { }
-		public virtual void OnDrag(PointerEventData eventData) { }
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 }
 
@@ -290,14 +262,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Networking
 {
-	public class UnityWebRequest : IDisposable
-	{
-		public UnityWebRequest(string url) { this.url = url; }
-		public string url { get; private set; }
-		public bool isError { get { return true; } }
-		public string error { get { return "no network"; } }
-		public static UnityWebRequest Get(string url) { return new UnityWebRequest(url); }
-		public AsyncOperation Send() { return new AsyncOperation { isDone = true, progress = 1f }; }
-		public void Dispose() { }
-	}
+	// only imported by the game
+	internal static class Placeholder { }
 }
