@@ -3,50 +3,38 @@
 // keeps whether it was initialized and whether its ad is shown, and logs.
 using UnityEngine;
 
-public class AMoAdController : MonoBehaviour
+public abstract class AdControllerStandIn : MonoBehaviour
 {
 	public bool Initialized { get; private set; }
 	public bool Shown { get; private set; }
 
+	protected abstract string Network { get; }
+
 	public void Init()
 	{
 		Initialized = true;
-		Debug.Log("AMoAd: " + name + " initialized");
+		Debug.Log(Network + ": " + name + " initialized");
 	}
 
 	public void Show()
 	{
 		Shown = true;
-		Debug.Log("AMoAd: " + name + " shown");
+		Debug.Log(Network + ": " + name + " shown");
 	}
 
 	public void Hide()
 	{
 		Shown = false;
-		Debug.Log("AMoAd: " + name + " hidden");
+		Debug.Log(Network + ": " + name + " hidden");
 	}
 }
 
-public class AndCController : MonoBehaviour
+public class AMoAdController : AdControllerStandIn
 {
-	public bool Initialized { get; private set; }
-	public bool Shown { get; private set; }
+	protected override string Network { get { return "AMoAd"; } }
+}
 
-	public void Init()
-	{
-		Initialized = true;
-		Debug.Log("AndC: " + name + " initialized");
-	}
-
-	public void Show()
-	{
-		Shown = true;
-		Debug.Log("AndC: " + name + " shown");
-	}
-
-	public void Hide()
-	{
-		Shown = false;
-		Debug.Log("AndC: " + name + " hidden");
-	}
+public class AndCController : AdControllerStandIn
+{
+	protected override string Network { get { return "AndC"; } }
 }
