@@ -4,6 +4,7 @@
  * prefabs that the scene manager puts up through OverlayManager.
  * World units are screen pixels / 5: the camera sees x 0..150 and y 0..266.8.
  */
+using System.Collections.Generic;
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.CQCommon.Game;
 using jp.co.Fentatro.CQCommon.UI;
@@ -33,7 +34,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 			managers.AddComponent<GameLevelManager>();
 			managers.AddComponent<StoryRouteManager>();
 			managers.AddComponent<CollectItemManager>();
-			managers.AddComponent<UIManager>();
+			UIManager uiManager = managers.AddComponent<UIManager>();
 			GameObject audio = Obj("AudioManager", managers.transform);
 			audio.AddComponent<AudioSettings>();
 			audio.AddComponent<AudioManager>();
@@ -73,20 +74,23 @@ namespace jp.co.Fentatro.Momotaro.Game
 			GameObject adMovie = UIObject("AdMovie", canvas);
 			Add<AdMovie>(adMovie, "logText", Label("AdMovieLog", adMovie.transform));
 
-			GameObject gauge = UIObject("ExpGauge", canvas);
+			// メイン画面(UIManagerが切り替える)
+			Transform mainUI = UIObject("MainUI", canvas, false).transform;
+			Set(uiManager, "Uis", new List<GameObject> { mainUI.gameObject });
+			GameObject gauge = UIObject("ExpGauge", mainUI);
 			ExpGauge expGauge = Add<ExpGauge>(gauge, "Gauge", Picture("Gauge", gauge.transform),
 				"Frame", UIObject("Frame", gauge.transform), "Value", Label("Value", gauge.transform));
 
-			Text incenseCount = Label("IncenseCount", canvas);
-			Label("StageLabel", canvas).gameObject.AddComponent<StageLabel>();
+			Text incenseCount = Label("IncenseCount", mainUI);
+			Label("StageLabel", mainUI).gameObject.AddComponent<StageLabel>();
 
-			GameObject mainMenu = UIObject("MainMenu", canvas);
+			GameObject mainMenu = UIObject("MainMenu", mainUI);
 			Add<ExMainMenu>(mainMenu, "Book", Button("Book", mainMenu.transform).gameObject,
 				"CollectionBook", Button("CollectionBook", mainMenu.transform).gameObject,
 				"Item", Button("Item", mainMenu.transform).gameObject,
 				"Present", Button("Present", mainMenu.transform).gameObject);
 
-			GameObject itemMenuObject = UIObject("ItemMenu", canvas);
+			GameObject itemMenuObject = UIObject("ItemMenu", mainUI);
 			ItemMenu itemMenu = itemMenuObject.AddComponent<ItemMenu>();
 			itemMenu.menuButton = Button("IncenseMenuButton", itemMenuObject.transform, itemMenu.ToggleMenu).gameObject;
 			itemMenu.menu1 = Button("BlueIncense", itemMenuObject.transform, itemMenu.OnClickUseBlueIncense).gameObject;
