@@ -4,7 +4,6 @@
  * ending popup, the debug menu on the canvas (it closes the popups below it), and the analytics
  * objects that the clear of the last stage reports to.
  */
-using System.Reflection;
 using jp.co.Fentatro.CQCommon.UI;
 using jp.co.Fentatro.Momotaro.Common;
 using jp.co.Fentatro.Momotaro.UI;
@@ -16,10 +15,9 @@ namespace jp.co.Fentatro.Momotaro.Game
 {
 	public static partial class InGameSceneSetup
 	{
-		static partial void AddBookParts(InGameSceneManager manager, Transform canvas)
+		static partial void AddBookParts(InGameSceneManager manager, Transform canvas, GameObject storyPanel)
 		{
 			// 物語パネル(ストーリー再生とアイテム使用で共用)
-			GameObject storyPanel = (GameObject)typeof(InGameSceneManager).GetField("storyPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
 			StoryPanel story = storyPanel.GetComponent<StoryPanel>();
 			Set(storyPanel.GetComponent<Flasher>(), "target", story.image);
 			story.sharePanel = SharePanelPrefab();

@@ -15,12 +15,12 @@ namespace jp.co.Fentatro.Momotaro.Game
 {
 	public static partial class InGameSceneSetup
 	{
-		static partial void AddShopParts(InGameSceneManager manager, Transform canvas, ItemMenu itemMenu)
+		static partial void AddShopParts(InGameSceneManager manager, Transform canvas, ItemMenu itemMenu, GameObject storyPanel)
 		{
 			GameObject notice = NoticePanelPrefab();
 			itemMenu.infoPanel = notice;
 			Set(manager, "insencePanel", IncensePanelPrefab(notice), "presentPanel", PresentPanelPrefab(notice),
-				"tabCollectionBookPanel", TabCollectionBookPrefab(notice));
+				"tabCollectionBookPanel", TabCollectionBookPrefab(notice, storyPanel));
 		}
 
 		private static GameObject NoticePanelPrefab()
@@ -101,10 +101,10 @@ namespace jp.co.Fentatro.Momotaro.Game
 			});
 		}
 
-		private static GameObject TabCollectionBookPrefab(GameObject notice)
+		private static GameObject TabCollectionBookPrefab(GameObject notice, GameObject storyPanel)
 		{
 			GameObject itemTile = ItemTilePrefab();
-			GameObject endingTile = EndingTilePrefab();
+			GameObject endingTile = EndingTilePrefab(storyPanel);
 			return Prefab(() => {
 				GameObject go = PopUp("TabCollectionBookPanel", out TabCollectionBook book);
 				string[] tabs = { "ItemTab", "EndingTab", "SettingTab" };
@@ -186,9 +186,8 @@ namespace jp.co.Fentatro.Momotaro.Game
 			});
 		}
 
-		private static GameObject EndingTilePrefab()
+		private static GameObject EndingTilePrefab(GameObject storyPanel)
 		{
-			GameObject storyPanel = StoryPanelPrefab();
 			return Prefab(() => {
 				GameObject go = UIObject("EndingTile", null);
 				EndingImage tile = go.AddComponent<EndingImage>();

@@ -19,9 +19,9 @@ namespace jp.co.Fentatro.Momotaro.Game
 	public static partial class InGameSceneSetup
 	{
 		// 物語の本、エンディング、デバッグメニュー(InGameSceneSetup.Book.cs)
-		static partial void AddBookParts(InGameSceneManager manager, Transform canvas);
+		static partial void AddBookParts(InGameSceneManager manager, Transform canvas, GameObject storyPanel);
 		// お香、プレゼント、購入、シェア、図鑑(InGameSceneSetup.Shop.cs)
-		static partial void AddShopParts(InGameSceneManager manager, Transform canvas, ItemMenu itemMenu);
+		static partial void AddShopParts(InGameSceneManager manager, Transform canvas, ItemMenu itemMenu, GameObject storyPanel);
 
 		public static void Build()
 		{
@@ -116,17 +116,18 @@ namespace jp.co.Fentatro.Momotaro.Game
 			GameObject overlay = UIObject("OverlayManager", canvas);
 			Add<OverlayManager>(overlay, "contents", UIObject("Contents", overlay.transform), "fadeImage", Picture("OverlayFade", overlay.transform));
 
+			GameObject storyPanel = StoryPanelPrefab();
 			Set(manager, "uiRoot", uiRoot, "targetSpowner", targetSpowner, "expGauge", gauge,
 				"stageClearPanel", StageClearPanelPrefab(), "itemGetPanel", ItemGetPanelPrefab(),
-				"storyPanel", StoryPanelPrefab(), "talkPanel", TalkPanelPrefab(),
+				"storyPanel", storyPanel, "talkPanel", TalkPanelPrefab(),
 				"navigation", navigationObject, "navigationPanel", navigationPanel.gameObject,
 				"navigationAllow", arrows[0], "navigationAllow2", arrows[1], "navigationAllow3", arrows[2],
 				"navigationAllow4", arrows[3], "navigationAllow5", arrows[4],
 				"incenseCount", incenseCount.gameObject, "background", background, "mainMenu", mainMenu,
 				"itemMenu", itemMenuObject, "adMovie", adMovie, "adUtility", GameObject.Find("AdfurikunUtility"),
 				"fadePanel", fadePanel.gameObject);
-			AddBookParts(manager, canvas);
-			AddShopParts(manager, canvas, itemMenu);
+			AddBookParts(manager, canvas, storyPanel);
+			AddShopParts(manager, canvas, itemMenu, storyPanel);
 		}
 
 		/// <summary>鬼とプレイヤーのプレハブ(Resources/Characters)</summary>
