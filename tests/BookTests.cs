@@ -7,7 +7,6 @@ using Xunit;
 
 public class BookTests
 {
-	static string TextOf(string name) { return GameRun.Active(name).GetComponent<Text>().text; }
 	static string SpriteOf(string name) { return GameRun.Active(name).GetComponent<Image>().sprite.name; }
 
 	/// <summary>Book, the page with the item, enter it, read its line and use the item.</summary>
@@ -28,15 +27,15 @@ public class BookTests
 			game.Do("click OkButton", "wait 3", "click OkButton", "wait 2");
 			UseItem(game);
 			Assert.Equal("story_1_13", SpriteOf("StoryImage"));
-			Assert.Equal("Page 3 rewritten with Item 2.", TextOf("StoryText(Clone)"));
+			Assert.Equal("Page 3 rewritten with Item 2.", GameRun.TextOf("StoryText(Clone)"));
 			Assert.Equal("item_2", StoryDataManager.Instance.UsedItem);
 			Assert.Equal(1, StoryDataManager.Instance.UsedItemCount);
 			Assert.True(StoryDataManager.Instance.ValidSpown);
 			Assert.False(StoryDataManager.Instance.CheckUsedAnItem);
 			game.Do("click NextTextButton", "wait 1", "click NextButton", "wait 3");
-			Assert.Equal("Stage:2", TextOf("StageText"));
+			Assert.Equal("Stage:2", GameRun.TextOf("StageText"));
 			Assert.Equal("bg_2", GameRun.Active("Background").GetComponent<SpriteRenderer>().sprite.name);
-			Assert.Equal(10, Object.FindObjectsOfType<ExTargetController>().Count(c => !(c is PlayerTargetController)));
+			Assert.Equal(10, GameRun.OniCount());
 		}
 	}
 
@@ -67,19 +66,19 @@ public class BookTests
 	{
 		using (var game = new GameRun().PastOpening())
 		{
-			Assert.Equal("Stage 1. Tap an oni twice to beat it!", TextOf("NavigationText"));
+			Assert.Equal("Stage 1. Tap an oni twice to beat it!", GameRun.TextOf("NavigationText"));
 			game.Do("click NavigationPanel");
 			game.DefeatOni();
-			Assert.Equal("You beat an oni!", TextOf("NavigationText"));
+			Assert.Equal("You beat an oni!", GameRun.TextOf("NavigationText"));
 			Assert.NotNull(GameRun.Active("NavigationArrow5"));
 			game.Do("wait 2", "click NavigationPanel");
 			game.DefeatOni().DefeatOni();
-			Assert.Equal("The gauge is full! Open the book.", TextOf("NavigationText"));
+			Assert.Equal("The gauge is full! Open the book.", GameRun.TextOf("NavigationText"));
 			Assert.NotNull(GameRun.Active("NavigationArrow1"));
 			game.Do("click OkButton", "wait 3", "click OkButton", "wait 2", "click Book", "wait 2");
-			Assert.Equal("Pick the page to rewrite.", TextOf("BookNavigationText"));
+			Assert.Equal("Pick the page to rewrite.", GameRun.TextOf("BookNavigationText"));
 			game.Do("click GoImage", "wait 1", "click EnterButton", "wait 7", "click NextTextButton", "wait 1");
-			Assert.Equal("Use your item on this page.", TextOf("StoryNavigationText"));
+			Assert.Equal("Use your item on this page.", GameRun.TextOf("StoryNavigationText"));
 		}
 	}
 
@@ -91,14 +90,14 @@ public class BookTests
 			game.Do("click ForceMaxLevelUp", "wait 5", "click OkButton", "wait 3", "click OkButton", "wait 3");
 			game.Do("click GoImage", "wait 1", "click EnterButton", "wait 7", "click NextTextButton", "wait 1", "click UseItemButton", "wait 3");
 			for (int i = 0; i < 7; i++) game.Do("click NextTextButton", "wait 2");
-			Assert.Equal("And they lived happily ever after.", TextOf("StoryText(Clone)"));
+			Assert.Equal("And they lived happily ever after.", GameRun.TextOf("StoryText(Clone)"));
 			game.Do("click NextTextButton", "wait 6");
 			Assert.NotNull(GameRun.Active("EndingPanel(Clone)"));
 			game.Do("wait 2", "click EndingCloseButton", "wait 4", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
 			Assert.Equal(1, GameLevelManager.Instance.Level);
 			game.DefeatOni().DefeatOni().DefeatOni();
 			game.Do("click OkButton", "wait 3");
-			Assert.Equal("Item 2+ Get!!", TextOf("ItemName"));
+			Assert.Equal("Item 2+ Get!!", GameRun.TextOf("ItemName"));
 		}
 	}
 
@@ -111,10 +110,10 @@ public class BookTests
 			folder = game.DataFolder;
 			game.Do("click ForceLevelUp", "wait 3");
 			Assert.Equal(2, GameLevelManager.Instance.Level);
-			Assert.Equal("Oni 1を倒した！", TextOf("Message"));
+			Assert.Equal("Oni 1を倒した！", GameRun.TextOf("Message"));
 			game.Do("click ForceMaxLevelUp", "wait 5");
-			Assert.Equal("Stage:Clear", TextOf("StageLabel"));
-			Assert.Equal("Oni 9を倒した！", TextOf("Message"));
+			Assert.Equal("Stage:Clear", GameRun.TextOf("StageLabel"));
+			Assert.Equal("Oni 9を倒した！", GameRun.TextOf("Message"));
 			game.Do("click DeleteData", "wait 3", "click EndingCloseButton", "wait 2", "quit");
 		}
 		using (var game = new GameRun(folder))

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using jp.co.Fentatro.CQCommon.Common;
 using jp.co.Fentatro.Momotaro.Game;
 using UnityEngine;
@@ -40,6 +41,8 @@ public sealed class GameRun : IDisposable
 	public string Screen { get { return ExampleInput.Screen(); } }
 
 	public static GameObject Active(string name) { return GameObject.Find(name); }
+	public static string TextOf(string name) { return Active(name).GetComponent<UnityEngine.UI.Text>().text; }
+	public static int OniCount() { return UnityEngine.Object.FindObjectsOfType<ExTargetController>().Count(c => !(c is PlayerTargetController)); }
 
 	public void Dispose() { EngineLoop.Shutdown(); }
 }

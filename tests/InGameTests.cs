@@ -8,8 +8,6 @@ using Xunit;
 
 public class InGameTests
 {
-	static int OniCount() { return UnityEngine.Object.FindObjectsOfType<ExTargetController>().Count(c => !(c is PlayerTargetController)); }
-	static string TextOf(string name) { return GameRun.Active(name).GetComponent<Text>().text; }
 
 	[Fact]
 	public void FirstPlayShowsTheOpeningPagesThenTheTalkAndSavesTheCount()
@@ -23,7 +21,7 @@ public class InGameTests
 			Assert.Contains("Chapter 1, page 1.", game.Screen);
 			game.Do("click SkipButton", "wait 4");
 			Assert.Null(GameRun.Active("StoryPanel(Clone)"));
-			Assert.Contains("Stage:1", TextOf("StageText"));
+			Assert.Contains("Stage:1", GameRun.TextOf("StageText"));
 			game.Do("click TalkButton", "wait 2");
 			Assert.Equal(1, StoryDataManager.Instance.StoryViewCount);
 		}
@@ -40,18 +38,18 @@ public class InGameTests
 	{
 		using (var game = new GameRun().PastOpening())
 		{
-			Assert.Equal(10, OniCount());
+			Assert.Equal(10, GameRun.OniCount());
 			game.DefeatOni().DefeatOni();
 			Assert.Equal(8, StoryDataManager.Instance.CurrentCharacterCount);
 			game.Do("wait 12");
-			Assert.Equal(9, OniCount());
+			Assert.Equal(9, GameRun.OniCount());
 			game.Do("pause");
 			StoryDataManager.Instance.QuitTime = DateTime.Now.AddSeconds(-60);
 			game.Do("resume");
-			Assert.Equal(10, OniCount());
+			Assert.Equal(10, GameRun.OniCount());
 			Assert.Equal(10, StoryDataManager.Instance.CurrentCharacterCount);
 			game.Do("wait 13");
-			Assert.Equal(10, OniCount());
+			Assert.Equal(10, GameRun.OniCount());
 		}
 	}
 
@@ -64,8 +62,8 @@ public class InGameTests
 			Assert.Equal(0, GameLevelManager.Instance.CurrentExp);
 			game.Do("touch oni(Clone)", "wait 3");
 			Assert.Equal(3, GameLevelManager.Instance.CurrentExp);
-			Assert.Equal("0003/0009", TextOf("Value"));
-			Assert.Equal(9, OniCount());
+			Assert.Equal("0003/0009", GameRun.TextOf("Value"));
+			Assert.Equal(9, GameRun.OniCount());
 		}
 	}
 
@@ -76,13 +74,13 @@ public class InGameTests
 		{
 			game.DefeatOni().DefeatOni().DefeatOni();
 			Assert.Equal(2, GameLevelManager.Instance.Level);
-			Assert.Contains("Oni 1", TextOf("Message"));
+			Assert.Contains("Oni 1", GameRun.TextOf("Message"));
 			game.Do("click OkButton", "wait 3");
-			Assert.Equal("Item 2 Get!!", TextOf("ItemName"));
+			Assert.Equal("Item 2 Get!!", GameRun.TextOf("ItemName"));
 			Assert.Contains("item_2", StoryDataManager.Instance.GetStockItem());
 			Assert.False(StoryDataManager.Instance.ValidSpown);
 			game.Do("click OkButton", "wait 13");
-			Assert.Equal(0, OniCount());
+			Assert.Equal(0, GameRun.OniCount());
 		}
 	}
 
@@ -102,9 +100,9 @@ public class InGameTests
 		{
 			game.Do("wait 1");
 			Assert.Equal(3, GameLevelManager.Instance.CurrentExp);
-			Assert.Equal(9, OniCount());
-			Assert.Equal("x2", TextOf("IncenseCount"));
-			Assert.Equal("Stage:1", TextOf("StageLabel"));
+			Assert.Equal(9, GameRun.OniCount());
+			Assert.Equal("x2", GameRun.TextOf("IncenseCount"));
+			Assert.Equal("Stage:1", GameRun.TextOf("StageLabel"));
 		}
 	}
 
