@@ -122,6 +122,8 @@ public class BookTests
 			Assert.Equal(1, GameLevelManager.Instance.Level);
 			Assert.Equal(0, StoryDataManager.Instance.StageClearCount);
 			Assert.Equal(0, StoryDataManager.Instance.StoryViewCount);
+			game.Do("wait 4", "click SkipButton", "wait 4", "click TalkButton", "wait 2");
+			Assert.Equal(10, GameRun.OniCount());
 		}
 	}
 }

@@ -50,6 +50,7 @@ namespace jp.co.Fentatro.Momotaro.Game
                         // 3以上差がある
                         if (2 < differenceCount)
                         {
+                            StoryDataManager.Instance.CurrentCharacterCount = characterCount;
                             for (int i = 0; i < differenceCount; i++)
                             {
                                 this.CharacterSpown();
