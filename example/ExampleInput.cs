@@ -11,6 +11,8 @@ public class ExampleInput
 	/// <summary>Seconds of game time still to run before the next line is taken.</summary>
 	public float Waiting { get; set; }
 	public bool Quit { get; private set; }
+	/// <summary>The game is in the background: waits let the time pass with no frames.</summary>
+	public bool Paused { get; private set; }
 
 	/// <summary>Carries out one line; returns what went wrong, or null.</summary>
 	public string Run(string line)
@@ -26,6 +28,8 @@ public class ExampleInput
 				return null;
 			case "click":
 				return Click(arg);
+			case "slide":
+				return Slide(arg);
 			case "touch":
 				return Touch(arg);
 			case "screen":
@@ -33,8 +37,10 @@ public class ExampleInput
 				return null;
 			case "pause":
 				EngineLoop.Broadcast("OnApplicationPause", true);
+				Paused = true;
 				return null;
 			case "resume":
+				Paused = false;
 				EngineLoop.Broadcast("OnApplicationPause", false);
 				return null;
 			case "quit":
@@ -42,22 +48,45 @@ public class ExampleInput
 				Quit = true;
 				return null;
 			default:
-				return "unknown command " + words[0] + " (wait, click, touch, screen, pause, resume, quit)";
+				return "unknown command " + words[0] + " (wait, click, slide, touch, screen, pause, resume, quit)";
 		}
 	}
 
-	// the newest of that name: the popup on top
-	static GameObject FindActive(string name)
+	// "NAME N": the Nth active object of that name, counting from 1 in the order screen prints them;
+	// "NAME": the newest of that name, the popup on top
+	static string FindActive(string arg, out GameObject target)
 	{
-		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name == name);
+		target = null;
+		int n = 0, space = arg.LastIndexOf(' ');
+		bool numbered = space > 0 && int.TryParse(arg.Substring(space + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out n);
+		string name = numbered ? arg.Substring(0, space).TrimEnd() : arg;
+		GameObject[] found = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ToArray();
+		if (found.Length == 0) return "no active object named " + name;
+		if (!numbered) n = found.Length;
+		if (n < 1 || n > found.Length) return "there are " + found.Length + " active objects named " + name + ", not " + n;
+		target = found[n - 1];
+		return null;
 	}
 
-	static string Click(string name)
+	static string Click(string arg)
 	{
-		GameObject target = FindActive(name);
-		if (target == null) return "no active object named " + name;
-		string why = EventSystem.Click(target);
-		return why == null ? null : "can't click " + name + ": " + why;
+		string why = FindActive(arg, out GameObject target);
+		if (why != null) return why;
+		why = EventSystem.Click(target);
+		return why == null ? null : "can't click " + target.name + ": " + why;
+	}
+
+	static string Slide(string arg)
+	{
+		int space = arg.LastIndexOf(' ');
+		if (space < 0 || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value)) return "slide takes a name and a number";
+		string why = FindActive(arg.Substring(0, space).TrimEnd(), out GameObject target);
+		if (why != null) return why;
+		Slider slider = target.GetComponent<Slider>();
+		if (slider == null) return "no Slider on " + target.name;
+		if (!slider.IsInteractable()) return target.name + " is not interactable";
+		slider.value = value;
+		return null;
 	}
 
 	static string Touch(string name)

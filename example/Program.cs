@@ -36,6 +36,14 @@ public static class Program
 				continue;
 			}
 			if (input.Waiting <= 0 && lines.IsCompleted) break;
+			if (input.Paused && input.Waiting > 0)
+			{
+				// in the background: the time passes with no frames
+				Thread.Sleep(TimeSpan.FromSeconds(input.Waiting));
+				next += input.Waiting;
+				input.Waiting = 0;
+				continue;
+			}
 			EngineLoop.Frame(EngineLoop.FrameTime);
 			input.Waiting -= EngineLoop.FrameTime;
 			next += EngineLoop.FrameTime;

@@ -7,7 +7,6 @@ using jp.co.Fentatro.Momotaro.Game;
 using jp.co.Fentatro.Momotaro.UI;
 using Soomla.Store;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -105,19 +104,14 @@ public class ShopTests
 			int[] open = Enumerable.Range(0, tiles.Length).Where(i => tiles[i].transform.Find("ItemFrame").gameObject.activeSelf).ToArray();
 			Assert.Equal(new[] { 1, 2 }, open);
 			Assert.Equal(tiles.Length - 2, tiles.Count(t => t.transform.Find("ItemLock").gameObject.activeSelf));
-			EventSystem.Click(tiles[1].transform.Find("ItemTileButton").gameObject);
-			game.Do("wait 0.5");
+			game.Do("click ItemTileButton 2", "wait 0.5");
 			Assert.Equal(1, UnityEngine.Object.FindObjectOfType<SnapScrollRect>().hIndex);
 			Assert.Equal("Item 3", UnityEngine.Object.FindObjectsOfType<ItemInfoImage>()[1].transform.Find("ItemName").GetComponent<Text>().text);
 
-			game.Do("click ItemInfoCloseButton", "click SettingTab", "wait 0.5");
-			UnityEngine.Object.FindObjectOfType<Slider>().value = 1f;
+			game.Do("click ItemInfoCloseButton", "click SettingTab", "wait 0.5", "slide VolumeSlider 1");
 			Assert.Equal(0f, PlayDataManager.Instance.Data.Load(typeof(StoryDataManager).FullName, "volume", 1f));
 
-			game.Do("click EndingTab", "wait 0.5");
-			EndingImage ending = UnityEngine.Object.FindObjectsOfType<EndingImage>().Single(e => !e.Locked && e.EndingItem == "item_3");
-			EventSystem.Click(ending.selectButton);
-			game.Do("wait 4");
+			game.Do("click EndingTab", "wait 0.5", "click EndingButton 3", "wait 4");
 			Assert.Contains("Chapter 2, page 3.", game.Screen);
 			game.Do("click NextTextButton", "wait 1", "click NextTextButton", "wait 1");
 			Assert.Contains("StoryText(Clone): Page 3 rewritten with Item 3.", game.Screen);
