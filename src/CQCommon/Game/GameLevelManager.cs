@@ -99,7 +99,7 @@ namespace jp.co.Fentatro.CQCommon.Game
         {
             bool lvUpFlag = false;
             currentExp += value;
-            if (currentExp >= maxExp)
+            if (currentExp >= maxExp && !IsMaxLevel())
             {
                 LevelUp();
                 lvUpFlag = true;
@@ -167,7 +167,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             string key = this.GetType().FullName;
             currentExp = data.Load<int>(key, "currentExp", 0);
             level = data.Load<int>(key, "level", 1);
-            maxExp = expMap[level];
+            maxExp = expMap.ContainsKey(level) ? expMap[level] : 9999;
         }
 
         /// <summary>
