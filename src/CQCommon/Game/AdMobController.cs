@@ -16,7 +16,7 @@ namespace jp.co.Fentatro.CQCommon.Game
     [SerializeField]
     private string iOSAdId;
 
-    public static BannerView bannerView;
+    public BannerView bannerView;
     public static InterstitialAd interstitial;
     public enum AdType{
       Banner,
@@ -46,6 +46,9 @@ namespace jp.co.Fentatro.CQCommon.Game
       iOSAdId = idSet.iOSId;
       Debug.Log("Set Ads Id! " + id + "[androidId:" + androidAdId + ", iOsId:" + iOSAdId + "]");
       adUnitId = androidAdId;
+      #if UNITY_IOS
+      adUnitId = iOSAdId;
+      #endif
       testDevices.Add("2D13712469C9761EC921C2746CE7EC5D");//Dev機
       testDevices.Add("abab442fd17fbc3ebd303ef916da12c5");
       testDevices.Add("6D6867489A0221B08F2A3F7CC22F40E8");
