@@ -71,7 +71,7 @@ namespace jp.co.Fentatro.CQCommon.Game
       if (rotX > 180) {
         rotX = rotX - 360;
       }
-      if (rotY > 180) {
+      if (rotY > (minRotY + maxRotY) / 2 + 180) {
         rotY = rotY - 360;
       }
 
