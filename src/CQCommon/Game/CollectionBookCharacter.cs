@@ -18,6 +18,8 @@ namespace jp.co.Fentatro.CQCommon.Game
 
 		void Start()
 		{
+            _bookCharaList.Clear();
+            _noMap.Clear();
             int no = 0;
             float headY = 0;
             foreach (var collection in CollectItemManager.Instance.CollectionItems)
