@@ -59,6 +59,8 @@ namespace jp.co.Fentatro.CQCommon.Game
         protected NavMeshAgent _agent;
         protected Vector3 _beforePosition;
         int _stopCount = 0;
+        // 1フレームでこれ未満しか動かなければ止まっているとみなす
+        const float StopDistance = 0.01f;
 
         /// <summary>
         /// 的を飛ばす
@@ -106,10 +108,10 @@ namespace jp.co.Fentatro.CQCommon.Game
                 _stopCount = 0;
             }
             //到着できなかった時用２
-            else if ((_beforePosition.x - 1 < this.transform.position.x) &&
-                          (this.transform.position.x < _beforePosition.x + 1) &&
-                      (_beforePosition.z - 1 < this.transform.position.z) &&
-                          (this.transform.position.z < _beforePosition.z + 1))
+            else if ((_beforePosition.x - StopDistance < this.transform.position.x) &&
+                          (this.transform.position.x < _beforePosition.x + StopDistance) &&
+                      (_beforePosition.z - StopDistance < this.transform.position.z) &&
+                          (this.transform.position.z < _beforePosition.z + StopDistance))
             {
                 _stopCount++;
                 if (_stopCount > 10)
