@@ -327,6 +327,10 @@ namespace jp.co.Fentatro.CQCommon.Game
             Destroy(UILvText);
             AudioManager.SetVolumeMusic(1f);
             Destroy(character_clone);
+            foreach (Material m in ms)
+            {
+                Destroy(m);
+            }
 
             OnFinishEvolution.Invoke();
         }

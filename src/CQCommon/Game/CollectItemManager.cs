@@ -119,7 +119,7 @@ namespace jp.co.Fentatro.CQCommon.Game
                 }
             }
 
-            int result = Mathf.CeilToInt(count * 100f / max);
+            int result = Mathf.FloorToInt(count * 100f / max);
             return result;
         }
 

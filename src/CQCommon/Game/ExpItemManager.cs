@@ -253,7 +253,10 @@ namespace jp.co.Fentatro.CQCommon.Game
                         UnityEngine.Debug.Log("Small Item Add Count. [" + progCount + "]");
                         AddStockItem(item, progCount);
                     }
+                    float productionInterval = type == ExpItem.ItemType.Small ? smallExpItemProductionInterval : largeExpItemProductionInterval;
+                    double leftSeconds = (System.DateTime.Now - productTimers[type].time).TotalSeconds - progCount * productionInterval;
                     ResetProductTimer(type);
+                    productTimers[type].time = productTimers[type].time.AddSeconds(-leftSeconds);
                 }
             }
         }

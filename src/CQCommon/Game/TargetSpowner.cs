@@ -300,7 +300,7 @@ namespace jp.co.Fentatro.CQCommon.Game
                 return;
             }
 
-            if (_bonusCount > SingletonMonoBehaviour<MasterDataManager>.Instance.GameSystem.bonusTargetMax)
+            if (_bonusCount >= SingletonMonoBehaviour<MasterDataManager>.Instance.GameSystem.bonusTargetMax)
             {
                 return;
             }
