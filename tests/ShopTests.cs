@@ -116,5 +116,10 @@ public class ShopTests
 			game.Do("click NextTextButton", "wait 1", "click NextTextButton", "wait 1");
 			Assert.Contains("StoryText(Clone): Page 3 rewritten with Item 3.", game.Screen);
 		}
+		using (var game = GameRunSteps.Resumed("usedItems", new List<string> { "item_10" }))
+		{
+			game.Do("click CollectionBook", "wait 1", "click EndingTab", "wait 0.5", "click EndingButton 18", "wait 4");
+			Assert.Contains("Chapter 9, page 3.", game.Screen);
+		}
 	}
 }

@@ -50,6 +50,7 @@ namespace jp.co.Fentatro.Momotaro.UI
 						// フェイクファイター１ 以降の孫クリア再生できないよう対策
 						if( s == "item_10_2" && flg != false )
 						{
+							j++;
 							continue;
 						}
 						GameObject obj = Instantiate(endingImage as GameObject);
