@@ -41,6 +41,7 @@ public class MasterDataTests
 			Assert.Equal(10, masters.GameSystem.maxLevel);
 			Assert.Equal(9, masters.ExpMapMaster.ExpMap[1]);
 			Assert.Equal("item_2", ((StageItem)((StageMaster)masters.StageMaster).StageItems[1]).ItemId2.Substring(2));
+			Assert.Same(((StageMaster)masters.StageMaster).StageItems[1], masters.StageMaster.Get(1, StoryRouteManager.Route.Main));
 			Assert.Equal(10, masters.Story.Count);
 			Assert.Equal("Oni 1", masters.Collection.Items[1][StoryRouteManager.Route.Main].Name);
 		}

@@ -32,7 +32,11 @@ namespace jp.co.Fentatro.Momotaro.MasterData
 					Debug.LogError("stage master load error. level[" + param.Level + "] route[" + route + "] is exist.");
 				}
 				else {
-					stageItems.Add(param.Level, item);
+					items[param.Level].Add(route, item);
+					// StageItems is looked up by level alone, so it keeps the first route listed for a level.
+					if (!stageItems.ContainsKey(param.Level)) {
+						stageItems.Add(param.Level, item);
+					}
 					count++;
 				}
 			}
