@@ -96,9 +96,9 @@ namespace jp.co.Fentatro.Momotaro.Game
 
         public string GetItemImagePath(string itemId)
         {
-            if (ItemId == itemId)
+            if (this.itemId == itemId)
             {
-                return ItemImagePath;
+                return itemImagePath;
             }
             else if (ItemId2 == itemId)
             {
@@ -210,7 +210,7 @@ namespace jp.co.Fentatro.Momotaro.Game
             { 
                 if(EnableSecondCheck)
                 {
-                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount)
+                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount && ItemId2 != String.Empty)
                     {
                         return Rare2;
                     }
@@ -232,7 +232,7 @@ namespace jp.co.Fentatro.Momotaro.Game
             {
                 if (EnableSecondCheck)
                 {
-                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount)
+                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount && ItemId2 != String.Empty)
                     {
                         return Parameter2;
                     }
@@ -254,7 +254,7 @@ namespace jp.co.Fentatro.Momotaro.Game
             {
                 if (EnableSecondCheck)
                 {
-                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount)
+                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount && ItemId2 != String.Empty)
                     {
                         return ParameterRare2;
                     }
@@ -276,7 +276,7 @@ namespace jp.co.Fentatro.Momotaro.Game
             {
                 if (EnableSecondCheck)
                 {
-                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount)
+                    if (GameLevelManager.Instance.MaxLevel <= StoryDataManager.Instance.StageClearCount && ItemId2 != String.Empty)
                     {
                         return Text2;
                     }
