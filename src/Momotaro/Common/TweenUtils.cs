@@ -34,9 +34,9 @@ namespace jp.co.Fentatro.Momotaro.Common
 		{
 			Hashtable hash = new Hashtable ();
 			// iTween treats speed as units per second, so the move's duration grows with the
-			// distance to pos.
+			// distance to pos; with enableTime the value is the move's duration in seconds.
 			hash ["position"] 	= pos;
-			hash ["speed"] 		= speed;
+			hash [enableTime ? "time" : "speed"] = speed;
 			if (onComplete != null) {
 				// oncomplete is a method name that iTween sends as a message, by default to the
 				// moved object.
