@@ -597,7 +597,7 @@ namespace jp.co.Fentatro.Momotaro.Game
         {
             if(item.StartsWith("2_"))
             {
-                item = item.Replace("2_", string.Empty);
+                item = item.Substring("2_".Length);
             }
 
             if (!usedItems.Contains(item))
@@ -611,7 +611,7 @@ namespace jp.co.Fentatro.Momotaro.Game
         {
             if (item.StartsWith("2_"))
             {
-                item = item.Replace("2_", string.Empty);
+                item = item.Substring("2_".Length);
             }
 
             return usedItems.Contains(item);
@@ -622,7 +622,7 @@ namespace jp.co.Fentatro.Momotaro.Game
             bool result = false;
             if (item.StartsWith("2_"))
             {
-                item = item.Replace("2_", string.Empty);
+                item = item.Substring("2_".Length);
             }
 
             for (int i = 0; i < GameLevelManager.Instance.MaxLevel; i++)

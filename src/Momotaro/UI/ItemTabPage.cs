@@ -26,7 +26,7 @@ namespace jp.co.Fentatro.Momotaro.UI{
             //ゲーム内で入手したアイテムの名がstringで来る。下記コードに来る際に"2_"が安易なハードコーディングで付与されている。取得する際は初回登場時のみアイテムの名での取得となる問題により、これを除去する
             if (itemName.StartsWith("2_"))
             {
-                itemName = itemName.Replace("2_", string.Empty);
+                itemName = itemName.Substring("2_".Length);
             }
             var masterStage = (StageMaster)((ExMasterDataManager)MasterDataManager.Instance).StageMaster;
             foreach (var item in masterStage.StageItems.Values)
