@@ -52,6 +52,10 @@ namespace jp.co.Fentatro.Momotaro.Game
 		}
 
 		public void OnTouchScreen() {
+			if (isTouched) {
+				return;
+			}
+			isTouched = true;
 			Fabric.Answers.Answers.LogLogin(null, null, null);
 			Fabric.Answers.Answers.LogSignUp(null, null, null);
 			FadeManager.Instance.LoadLevel(nextScene, fadeTime, true);

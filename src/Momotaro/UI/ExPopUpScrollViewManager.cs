@@ -53,7 +53,7 @@ namespace jp.co.Fentatro.Momotaro.UI
 				}
 			}
 			
-			if( item != null )
+			if( item != null && enableCloseButtonAllPage == false )
 			{
 				item.closeButton.gameObject.SetActive(true);
 				GameObject b = item.closeButton.gameObject;

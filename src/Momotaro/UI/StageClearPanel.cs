@@ -69,6 +69,7 @@ namespace jp.co.Fentatro.Momotaro.UI
         {
             if( !IsProcess )
             {
+                IsProcess = true;
                 TweenAlpha.Tween( fadePanel, 0.5f, 1, 
                     () => { base.Close(); }
                 );
