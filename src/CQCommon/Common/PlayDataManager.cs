@@ -107,6 +107,12 @@ namespace jp.co.Fentatro.CQCommon.Common
                 }
             }
 
+            if (serializableObject == null)
+            {
+                // Unreadable data is kept under its own key, so the next Save does not overwrite it
+                PlayerPrefs.SetString(prefKey + "Unreadable", base64Str);
+            }
+
             return serializableObject;
         }
 
