@@ -115,7 +115,7 @@ namespace jp.co.Fentatro.CQCommon.UI
                     {   // 無限にループの設定だったら
                         isNext = true;
                     }
-                    else if( count <= loopCount && isLoop )
+                    else if( count < loopCount && isLoop )
                     {   // 回数指定してループの設定だったら
                         isNext = true;
                         count++;
@@ -147,7 +147,10 @@ namespace jp.co.Fentatro.CQCommon.UI
                     image.enabled = false;
 
                     // 終了コールバック
-                    OnFinish();
+                    if( OnFinish != null )
+                    {
+                        OnFinish();
+                    }
 					
                     // 終了コールバック（継承用）
                     on_finish();
