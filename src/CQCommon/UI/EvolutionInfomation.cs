@@ -71,6 +71,15 @@ namespace jp.co.Fentatro.CQCommon.UI
 			SingletonMonoBehaviour<BonusGameManager>.Instance.OnFinish.RemoveListener(OnFinishBonusGame);
 		}
 
+		private void OnDestroy()
+		{
+			BonusGameManager bonusGameManager = SingletonMonoBehaviour<BonusGameManager>.Instance;
+			if (bonusGameManager != null)
+			{
+				bonusGameManager.OnFinish.RemoveListener(OnFinishBonusGame);
+			}
+		}
+
 		private void OnSharerComplete()
 		{
 			this.transform.localScale = Vector3.zero;
@@ -85,7 +94,7 @@ namespace jp.co.Fentatro.CQCommon.UI
 
 		public void SendTwitterEvolution()
 		{
-			string path = SingletonMonoBehaviour<SingletonInitializer>.Instance.ResourceManager.GetSNSPath(collectionItem.Id);
+			string path = collectionItem == null ? null : SingletonMonoBehaviour<SingletonInitializer>.Instance.ResourceManager.GetSNSPath(collectionItem.Id);
 			this.gameObject.GetComponentInChildren<SocialSharerManager>().SendTwitter(SingletonMonoBehaviour<MasterDataManager>.Instance.Language.getText("twitter_evolution"),
 				null,
 				path);
