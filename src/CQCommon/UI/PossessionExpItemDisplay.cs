@@ -24,6 +24,8 @@ namespace jp.co.Fentatro.CQCommon.UI
 
         private int stockNumLength = 0; // 所持ストック数の文字数
 
+        private UnityAction<ExpItem> onUpdatePossessionItem; // 所持アイテム更新時のリスナー（破棄時に外す）
+
         //---------------------------------------------------------------
         /// <summary>
         /// リセットボタン押下時のイベント
@@ -61,10 +63,11 @@ namespace jp.co.Fentatro.CQCommon.UI
             this.stockNumLength = this.stockNum.text.Length;
 
             //所持アイテム更新時のリスナー設定
-            SingletonMonoBehaviour<ExpItemManager>.Instance.OnUpdatePossessionItem.AddListener((item) =>
+            this.onUpdatePossessionItem = (item) =>
             {
                 this.Display();
-            });
+            };
+            SingletonMonoBehaviour<ExpItemManager>.Instance.OnUpdatePossessionItem.AddListener(this.onUpdatePossessionItem);
 
             this.Display();
         }
@@ -136,6 +139,15 @@ namespace jp.co.Fentatro.CQCommon.UI
         void OnDisable()
         {
             resetPressed();
+        }
+
+        void OnDestroy()
+        {
+            var expItemManager = SingletonMonoBehaviour<ExpItemManager>.Instance;
+            if (expItemManager != null)
+            {
+                expItemManager.OnUpdatePossessionItem.RemoveListener(this.onUpdatePossessionItem);
+            }
         }
     }
 }
