@@ -35,6 +35,9 @@ namespace jp.co.Fentatro.CQCommon.Common
       RenderTexture.active = renderTexture;
       tex.ReadPixels (new Rect (0f, 0f, width, height), 0, 0);
       tex.Apply();
+      camera.targetTexture = null;
+      RenderTexture.active = null;
+      Object.Destroy (renderTexture);
       var bytes = tex.EncodeToPNG ();
       Object.Destroy (tex);
       Observable.Start (() => {
