@@ -9,7 +9,7 @@ namespace jp.co.Fentatro.CQCommon.Common {
 	/// </summary>
 	public class ParticleScaler : MonoBehaviour {
 		private float _scale		= 1f;
-		private Dictionary<string, Dictionary<string, float>> _particleInfo = new Dictionary<string, Dictionary<string, float>>();
+		private Dictionary<ParticleSystem, Dictionary<string, float>> _particleInfo = new Dictionary<ParticleSystem, Dictionary<string, float>>();
 		
 		/// <summary>
 		/// 縮尺.
@@ -36,15 +36,15 @@ namespace jp.co.Fentatro.CQCommon.Common {
 				val.Add("gravityModifier", ps.gravityModifier);
 				val.Add("startSpeed", ps.startSpeed);
 				val.Add("startLifetime", ps.startLifetime);
-				_particleInfo.Add( ps.gameObject.name, val );
+				_particleInfo.Add( ps, val );
 			}
 		}
 		
 		private void ChangeScale() {
 			ParticleSystem[] pss = base.gameObject.GetComponentsInChildren<ParticleSystem>();
 			foreach( ParticleSystem ps in pss ) {
-				if( _particleInfo.ContainsKey( ps.gameObject.name ) ) {
-					Dictionary<string, float> val = _particleInfo[ps.gameObject.name];
+				if( _particleInfo.ContainsKey( ps ) ) {
+					Dictionary<string, float> val = _particleInfo[ps];
 					ps.startSize = val["startSize"] * _scale;
 					ps.gravityModifier = val["gravityModifier"] * _scale;
 					ps.startSpeed = val["startSpeed"] * _scale;
