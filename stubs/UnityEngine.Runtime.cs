@@ -428,6 +428,7 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 

@@ -14,6 +14,7 @@ namespace jp.co.Fentatro.CQCommon.Notification
             if (ajc != null)
             {
                 ajc.Call("sendNotification", timer, key, title, msg);
+                ajc.Dispose();
             }
         }
 
@@ -26,6 +27,7 @@ namespace jp.co.Fentatro.CQCommon.Notification
             if (ajc != null)
             {
                 ajc.Call("clearNotification", key);
+                ajc.Dispose();
             }
         }
 

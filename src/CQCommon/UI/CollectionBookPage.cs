@@ -100,9 +100,10 @@ namespace jp.co.Fentatro.CQCommon.UI {
             //矢印表示
             next.enabled = false;
 
-            // Level is set before the null check, so locked pages still report the level they
-            // stand for.
+            // Level and StoryRoute are set before the null check, so locked pages still report
+            // the level and route they stand for.
             Level = level;
+            StoryRoute = route;
 
             //データなしの場合
             if (collectionItem == null) {

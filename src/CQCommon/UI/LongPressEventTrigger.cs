@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace jp.co.Fentatro.CQCommon.UI
 {
-	public class LongPressEventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+	public class LongPressEventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 	{
 		private bool pressed;
 		private float nextActTime;

@@ -198,22 +198,23 @@ namespace jp.co.Fentatro.CQCommon.UI
       /// <param name="isNext">True：次Index, Flase：前Index</param>
 		public bool ScrollHorizontal(bool isNext)
 		{
+         int index = hIndex;
          if (isNext)
          {
-            if (horizontalPages > hIndex + 1)
+            if (horizontalPages > index + 1)
             {
-               hIndex++;
+               index++;
             }
          }
          else
          {
-            if (1 <= hIndex)
+            if (1 <= index)
             {
-               hIndex--;
+               index--;
             }
          }
 
-         return Scroll(hIndex, vIndex);
+         return Scroll(index, vIndex);
       }
 
       /// <summary>
@@ -222,22 +223,23 @@ namespace jp.co.Fentatro.CQCommon.UI
       /// <param name="isNext">True：次Index, Flase：前Index</param>
 		public bool ScrollVertical(bool isNext)
       {
+         int index = vIndex;
 			if (isNext)
          {
-				if (verticalPages > vIndex + 1)
+				if (verticalPages > index + 1)
 				{
-               ++vIndex;
+               ++index;
 				}
          }
 			else
          {
-				if (1 <= vIndex)
+				if (1 <= index)
 				{
-               --vIndex;
+               --index;
             }
          }
 			
-         return Scroll(hIndex, vIndex);
+         return Scroll(hIndex, index);
       }
 
       private void UpdateIndex()
