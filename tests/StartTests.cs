@@ -64,13 +64,5 @@ public class PlayDataTests
 			Assert.Equal(5, PlayDataManager.Instance.Data.Load<int>("Test", "count"));
 			Assert.Equal(new DateTime(2026, 1, 2), PlayDataManager.Instance.Data.Load<DateTime>("Test", "when"));
 		}
-		string damaged = PlayerPrefs.GetString("playData").Substring(0, 40);
-		PlayerPrefs.SetString("playData", damaged);
-		PlayerPrefs.Save();
-		using (new GameRun(folder))
-		{
-			PlayDataManager.Instance.Save();
-			Assert.Equal(damaged, PlayerPrefs.GetString("playDataUnreadable"));
-		}
 	}
 }

@@ -198,23 +198,22 @@ namespace jp.co.Fentatro.CQCommon.UI
       /// <param name="isNext">True：次Index, Flase：前Index</param>
 		public bool ScrollHorizontal(bool isNext)
 		{
-         int index = hIndex;
          if (isNext)
          {
-            if (horizontalPages > index + 1)
+            if (horizontalPages > hIndex + 1)
             {
-               index++;
+               return Scroll(hIndex + 1, vIndex);
             }
          }
          else
          {
-            if (1 <= index)
+            if (1 <= hIndex)
             {
-               index--;
+               return Scroll(hIndex - 1, vIndex);
             }
          }
 
-         return Scroll(index, vIndex);
+         return Scroll(hIndex, vIndex);
       }
 
       /// <summary>
@@ -223,23 +222,22 @@ namespace jp.co.Fentatro.CQCommon.UI
       /// <param name="isNext">True：次Index, Flase：前Index</param>
 		public bool ScrollVertical(bool isNext)
       {
-         int index = vIndex;
 			if (isNext)
          {
-				if (verticalPages > index + 1)
+				if (verticalPages > vIndex + 1)
 				{
-               ++index;
+               return Scroll(hIndex, vIndex + 1);
 				}
          }
 			else
          {
-				if (1 <= index)
+				if (1 <= vIndex)
 				{
-               --index;
+               return Scroll(hIndex, vIndex - 1);
             }
          }
 			
-         return Scroll(hIndex, index);
+         return Scroll(hIndex, vIndex);
       }
 
       private void UpdateIndex()
