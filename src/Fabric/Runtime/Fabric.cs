@@ -30,16 +30,16 @@ namespace Fabric.Runtime
         /// </summary>
         public static void Initialize()
         { 
-			var kitInitializersComponmaList = impl.Initialize();
+			var kitInitializersCommaList = impl.Initialize();
 
-			if(string.IsNullOrEmpty (kitInitializersComponmaList))
+			if(string.IsNullOrEmpty (kitInitializersCommaList))
 			{
 				return;
 			}
 
             // split the kits that should be initialized
             var seperator = new char[1] { ',' };
-            var kitInitializers = kitInitializersComponmaList.Split(seperator);
+            var kitInitializers = kitInitializersCommaList.Split(seperator);
 
             // initialize all kits
             foreach (var kitInitializer in kitInitializers)
