@@ -23,7 +23,7 @@ namespace jp.co.Fentatro.CQCommon.Common {
 		/// <param name="path">Path.</param>
 		public virtual void LoadImage(Image img, string path) {
 			string _path = ImgDir + "/" + path;
-			var ta = (Sprite)Resources.Load(_path, typeof(Sprite)) as Sprite;
+			var ta = (Sprite)Resources.Load(_path, typeof(Sprite));
 			if (ta == null) {
 				Debug.LogWarning("cannot load sprite. path: " + _path);
 			}
@@ -51,7 +51,7 @@ namespace jp.co.Fentatro.CQCommon.Common {
 		/// <param name="path">Path.</param>
 		public virtual GameObject LoadCharacter(string path) {
 			string _path = CharacterDir + "/" + path;
-			var ta = (GameObject)Resources.Load(_path, typeof(GameObject)) as GameObject;
+			var ta = (GameObject)Resources.Load(_path, typeof(GameObject));
 			if (ta == null) {
 				Debug.LogWarning("cannot load model. path: " + _path);
 			}
@@ -66,7 +66,7 @@ namespace jp.co.Fentatro.CQCommon.Common {
 		/// <param name="path">Path.</param>
 		public virtual GameObject LoadStage(string path) {
 			string _path = StageDir + "/" + path;
-			var ta = (GameObject)Resources.Load(_path, typeof(GameObject)) as GameObject;
+			var ta = (GameObject)Resources.Load(_path, typeof(GameObject));
 			if (ta == null) {
 				Debug.LogWarning("cannot load model. path: " + _path);
 			}
@@ -164,7 +164,7 @@ namespace jp.co.Fentatro.CQCommon.Common {
 		}
 
 		public virtual GameObject LoadResourceObject(string path){
-			var ta = (GameObject)Resources.Load(path, typeof(GameObject)) as GameObject;
+			var ta = (GameObject)Resources.Load(path, typeof(GameObject));
 			if (ta == null) {
 				Debug.LogWarning("cannot load model. path: " + path);
 			}
