@@ -247,16 +247,14 @@ namespace jp.co.Fentatro.CQCommon.UI
 
          if (horizontal && horizontalPages > 0)
          {
-            Vector2 pos = normalizedPosition;
-
-            tmp_hIndex = Mathf.RoundToInt(pos.x / hPerPage);
-            tmp_hIndex = Mathf.Clamp(tmp_hIndex, 0, (int)(horizontalPages - 1));
+            tmp_hIndex = Mathf.RoundToInt(normalizedPosition.x / hPerPage);
+            tmp_hIndex = Mathf.Clamp(tmp_hIndex, 0, horizontalPages - 1);
             hIndex = tmp_hIndex;
          }
          if (vertical && verticalPages > 0)
          {
             tmp_vIndex = Mathf.RoundToInt(normalizedPosition.y / vPerPage);
-            tmp_vIndex = Mathf.Clamp(tmp_vIndex, 0, (int)(verticalPages - 1));
+            tmp_vIndex = Mathf.Clamp(tmp_vIndex, 0, verticalPages - 1);
             vIndex = tmp_vIndex;
          }
 
