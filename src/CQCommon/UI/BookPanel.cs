@@ -116,7 +116,7 @@ namespace jp.co.Fentatro.CQCommon.UI
 			
 			for( int i = 0; i < storyItem.Count - 1; i++ ) 
 			{
-				GameObject obj = Instantiate( bookImage as GameObject );
+				GameObject obj = Instantiate( bookImage );
 				StoryImage image = obj.GetComponent<StoryImage>();
 				
 				image.LoadImage( storyItem ,i );

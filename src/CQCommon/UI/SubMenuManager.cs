@@ -261,7 +261,7 @@ namespace jp.co.Fentatro.CQCommon.UI
 
             // The store pop-up is cleared through the overlay manager like the other menu, and
             // Open is called only after the close listener is in place.
-            var popUp = (GameObject)SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(this.storePanel);
+            var popUp = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(this.storePanel);
             var popUpManager = popUp.GetComponent<StorePanelManager>();
             popUpManager.OnClose.AddListener(
                 () => SingletonMonoBehaviour<OverlayManager>.Instance.Close(null, false));
