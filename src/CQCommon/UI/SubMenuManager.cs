@@ -81,12 +81,12 @@ namespace jp.co.Fentatro.CQCommon.UI
         /// </summary>
         private void Awake()
         {
-            var current = SingletonMonoBehaviour<MasterDataManager>.Instance.Language;
-            collectionBookButton.GetComponentInChildren<Text>().text = current.getText("collection_book_name");
-            storeButton.GetComponentInChildren<Text>().text = current.getText("store_name");
-            gameButton.GetComponentInChildren<Text>().text = current.getText("suggest_game_button_name");
-            etcButton.GetComponentInChildren<Text>().text = current.getText("etc_menu_name");
-            subMenuButtonTitle.text = current.getText("sub_menu_name");
+            var lang = SingletonMonoBehaviour<MasterDataManager>.Instance.Language;
+            collectionBookButton.GetComponentInChildren<Text>().text = lang.getText("collection_book_name");
+            storeButton.GetComponentInChildren<Text>().text = lang.getText("store_name");
+            gameButton.GetComponentInChildren<Text>().text = lang.getText("suggest_game_button_name");
+            etcButton.GetComponentInChildren<Text>().text = lang.getText("etc_menu_name");
+            subMenuButtonTitle.text = lang.getText("sub_menu_name");
         }
 
         // Use this for initialization

@@ -42,10 +42,10 @@ namespace jp.co.Fentatro.CQCommon.UI
         {
             var canvas = this.gameObject.GetComponentInParent<Canvas>();
 
-            var body = header.GetComponent<RectTransform>().rect;
+            var headerRect = header.GetComponent<RectTransform>().rect;
             // Rect height is in canvas units. Multiplying by the canvas scale factor and rounding
             // up gives pixels for the native margins, e.g. 80 units at scale 1.5 gives 120.
-            int headerHeight = Mathf.CeilToInt(body.height * canvas.scaleFactor);
+            int headerHeight = Mathf.CeilToInt(headerRect.height * canvas.scaleFactor);
             int footerHeight = 0;
 
             if (footer.activeSelf)
