@@ -134,48 +134,48 @@ namespace jp.co.Fentatro.CQCommon.UI
       {
          if (isUseTwoButtonUI)
          {
-            var button1 = twoButtonUI.GetComponentsInChildren<Button>();
+            var twoButtons = twoButtonUI.GetComponentsInChildren<Button>();
 
             if (isFirstLevel)
             {
                twoButtonUI.GetComponentInChildren<Text>().text = questions[0];
-               button1[0].gameObject.GetComponentInChildren<Text>().text = answers[0];
-               button1[1].gameObject.GetComponentInChildren<Text>().text = answers[1];
+               twoButtons[0].gameObject.GetComponentInChildren<Text>().text = answers[0];
+               twoButtons[1].gameObject.GetComponentInChildren<Text>().text = answers[1];
 
-               UpdateClearStamp(button1[0], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route1));
-               UpdateClearStamp(button1[1], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route2) && StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route3));
+               UpdateClearStamp(twoButtons[0], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route1));
+               UpdateClearStamp(twoButtons[1], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route2) && StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route3));
 
-               button1[0].onClick.AddListener(OnPressButton1);
-               button1[1].onClick.AddListener(OnPressButton2);
+               twoButtons[0].onClick.AddListener(OnPressButton1);
+               twoButtons[1].onClick.AddListener(OnPressButton2);
             }
             else
             {
                twoButtonUI.GetComponentInChildren<Text>().text = questions[1];
-               button1[0].gameObject.GetComponentInChildren<Text>().text = answers[2];
-               button1[1].gameObject.GetComponentInChildren<Text>().text = answers[3];
+               twoButtons[0].gameObject.GetComponentInChildren<Text>().text = answers[2];
+               twoButtons[1].gameObject.GetComponentInChildren<Text>().text = answers[3];
 
-               UpdateClearStamp(button1[0], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route2));
-               UpdateClearStamp(button1[1], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route3));
+               UpdateClearStamp(twoButtons[0], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route2));
+               UpdateClearStamp(twoButtons[1], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route3));
             }
          }
          else
          {
-            var button2 = threeButtonUI.GetComponentsInChildren<Button>();
+            var threeButtons = threeButtonUI.GetComponentsInChildren<Button>();
 
             threeButtonUI.GetComponentInChildren<Text>().text = questions[0];
-            button2[0].gameObject.GetComponentInChildren<Text>().text = answers[0];
-            button2[1].gameObject.GetComponentInChildren<Text>().text = answers[1];
-            button2[2].gameObject.GetComponentInChildren<Text>().text = answers[2];
+            threeButtons[0].gameObject.GetComponentInChildren<Text>().text = answers[0];
+            threeButtons[1].gameObject.GetComponentInChildren<Text>().text = answers[1];
+            threeButtons[2].gameObject.GetComponentInChildren<Text>().text = answers[2];
 
-            UpdateClearStamp(button2[0], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route1));
-            UpdateClearStamp(button2[1], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route2));
-            UpdateClearStamp(button2[2], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route3));
+            UpdateClearStamp(threeButtons[0], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route1));
+            UpdateClearStamp(threeButtons[1], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route2));
+            UpdateClearStamp(threeButtons[2], StoryRouteManager.Instance.IsClear(StoryRouteManager.Route.Route3));
 
-            button2[0].onClick.AddListener(OnPressButton1);
-            button2[1].onClick.AddListener(OnPressButton2);
-            button2[2].onClick.AddListener(OnPressButton3);
+            threeButtons[0].onClick.AddListener(OnPressButton1);
+            threeButtons[1].onClick.AddListener(OnPressButton2);
+            threeButtons[2].onClick.AddListener(OnPressButton3);
 
-            foreach (var button in button2)
+            foreach (var button in threeButtons)
             {
                if (button.gameObject.GetComponentInChildren<Text>().text.Equals(string.Empty))
                {
