@@ -39,11 +39,11 @@ namespace jp.co.Fentatro.CQCommon.Game
         //レビュー済み、キャンセル済みの時は表示しない
         public bool ReviewCheck()
         {
-            bool isDrawParadox = false;
+            bool isDialogShown = false;
 
-            if(!SingletonMonoBehaviour<ReviewPublishChecker>.Instance.isEnablePublish) return isDrawParadox;
+            if(!SingletonMonoBehaviour<ReviewPublishChecker>.Instance.isEnablePublish) return isDialogShown;
 
-            if(_reviewStatus == ReviewStatus.DONE || _reviewStatus == ReviewStatus.CANCEL) return isDrawParadox;
+            if(_reviewStatus == ReviewStatus.DONE || _reviewStatus == ReviewStatus.CANCEL) return isDialogShown;
 
             _accessCount += 1;
 
@@ -55,13 +55,13 @@ namespace jp.co.Fentatro.CQCommon.Game
                 dialogAction.OnClose.AddListener(SaveCount);
                 dialogAction.Open();
 
-                isDrawParadox = true;
+                isDialogShown = true;
             }
             else
             {
                 SaveCount();
             }
-            return isDrawParadox;
+            return isDialogShown;
         }
 
         //「とにかく遊ぶ」の時の処理
