@@ -122,9 +122,9 @@ namespace jp.co.Fentatro.CQCommon.Game {
 				return;
 			AudioManager.PlaySFX( 108 );
 			List<CameraChanger.HittedTarget>
-				tems = SingletonMonoBehaviour<CameraChanger>.Instance.GetHittedTargets();
-			foreach( var team in tems )
-				team.controller.HitActionBonus( team.hitPosition );
+				hittedTargets = SingletonMonoBehaviour<CameraChanger>.Instance.GetHittedTargets();
+			foreach( var target in hittedTargets )
+				target.controller.HitActionBonus( target.hitPosition );
 			hitIntervalTimer = 0;
 
 		}
