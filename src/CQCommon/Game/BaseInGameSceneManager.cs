@@ -449,7 +449,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             var p = Input.mousePosition;
             p += Vector3.forward * 20;
             p += Vector3.up * 60;
-            GameObject s = (GameObject)Instantiate(soulPrefab, Camera.main.ScreenToWorldPoint(p), Random.rotation);
+            GameObject s = Instantiate(soulPrefab, Camera.main.ScreenToWorldPoint(p), Random.rotation);
             s.layer = this.gameObject.layer;
             SoulController sc = s.GetComponent<SoulController>();
             if (sc == null)

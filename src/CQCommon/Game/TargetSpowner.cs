@@ -122,7 +122,7 @@ namespace jp.co.Fentatro.CQCommon.Game
                 prefab = item.LoadModel(true);
             }
 
-            var obj = (GameObject)Instantiate(prefab, spownPosition, new Quaternion());
+            var obj = Instantiate(prefab, spownPosition, new Quaternion());
             obj.transform.SetParent(holder.transform, worldPositionStay);	
 
             var cont = obj.GetComponent<TargetController>();
@@ -163,7 +163,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             {
                 return null;
             }
-            var obj = (GameObject)Instantiate(prefab,
+            var obj = Instantiate(prefab,
                    spownPosition, new Quaternion());
             obj.transform.SetParent(holder.transform, worldPositionStay);
             return obj;
