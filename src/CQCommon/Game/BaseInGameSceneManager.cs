@@ -276,8 +276,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             AudioManager.SetVolumeMusic(0.2f);
             AudioManager.PlaySFX(106);
             Vector3 vec = new Vector3(0.0f, 0.0f, 10.0f);
-            var cullentChanger = SingletonMonoBehaviour<CameraChanger>.Instance;
-            var camera = cullentChanger.getCurrentCamera();
+            var camera = SingletonMonoBehaviour<CameraChanger>.Instance.getCurrentCamera();
             while (camera.transform.position.z > 20.0f)
             {
                 camera.transform.position -= vec;

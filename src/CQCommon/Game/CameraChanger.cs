@@ -160,8 +160,7 @@ namespace jp.co.Fentatro.CQCommon.Game {
 		}
 
 		public void SetTextureCameraPosition( int no, bool isRotation ) {
-			var n = no;
-			cameraBookPage.transform.localPosition = new Vector3( 0, 4, 8 ) + Vector3.left * n * 10;
+			cameraBookPage.transform.localPosition = new Vector3( 0, 4, 8 ) + Vector3.left * no * 10;
 			if( isRotation )
 				CollectionBookCharacter.CharaRotationStart( no );
 		}

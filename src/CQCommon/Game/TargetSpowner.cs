@@ -327,8 +327,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             }
 			var target = Spown(item, this.gameObject, levelUpCharacterSpownPosition.position, CharacterHolder.transform.position, false, true, true);
 			target.SetLayer(SingletonMonoBehaviour<CameraChanger>.Instance.getBaseCamera().gameObject.layer, true);
-			var scale = this.stageScale;
-			target.transform.localScale *= scale;
+			target.transform.localScale *= this.stageScale;
 			Destroy(target.GetComponentInChildren<Animator>());
             return target;
         }
