@@ -276,8 +276,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             AudioManager.SetVolumeMusic(0.2f);
             AudioManager.PlaySFX(106);
             Vector3 vec = new Vector3(0.0f, 0.0f, 10.0f);
-            var cullentChanger = SingletonMonoBehaviour<CameraChanger>.Instance;
-            var camera = cullentChanger.getCurrentCamera();
+            var camera = SingletonMonoBehaviour<CameraChanger>.Instance.getCurrentCamera();
             while (camera.transform.position.z > 20.0f)
             {
                 camera.transform.position -= vec;
@@ -449,7 +448,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             var p = Input.mousePosition;
             p += Vector3.forward * 20;
             p += Vector3.up * 60;
-            GameObject s = (GameObject)Instantiate(soulPrefab, Camera.main.ScreenToWorldPoint(p), Random.rotation);
+            GameObject s = Instantiate(soulPrefab, Camera.main.ScreenToWorldPoint(p), Random.rotation);
             s.layer = this.gameObject.layer;
             SoulController sc = s.GetComponent<SoulController>();
             if (sc == null)

@@ -122,7 +122,7 @@ namespace jp.co.Fentatro.CQCommon.Game
                 prefab = item.LoadModel(true);
             }
 
-            var obj = (GameObject)Instantiate(prefab, spownPosition, new Quaternion());
+            var obj = Instantiate(prefab, spownPosition, new Quaternion());
             obj.transform.SetParent(holder.transform, worldPositionStay);	
 
             var cont = obj.GetComponent<TargetController>();
@@ -163,7 +163,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             {
                 return null;
             }
-            var obj = (GameObject)Instantiate(prefab,
+            var obj = Instantiate(prefab,
                    spownPosition, new Quaternion());
             obj.transform.SetParent(holder.transform, worldPositionStay);
             return obj;
@@ -327,8 +327,7 @@ namespace jp.co.Fentatro.CQCommon.Game
             }
 			var target = Spown(item, this.gameObject, levelUpCharacterSpownPosition.position, CharacterHolder.transform.position, false, true, true);
 			target.SetLayer(SingletonMonoBehaviour<CameraChanger>.Instance.getBaseCamera().gameObject.layer, true);
-			var scale = this.stageScale;
-			target.transform.localScale *= scale;
+			target.transform.localScale *= this.stageScale;
 			Destroy(target.GetComponentInChildren<Animator>());
             return target;
         }
