@@ -20,7 +20,7 @@ namespace jp.co.Fentatro.Momotaro.UI{
         public Text menu1Count;
         [SerializeField]
         public Text menu2Count;
-        private bool flag;
+        private bool isMenuOpen;
         private Color activeColor;
         private Color deactiveColor;
 
@@ -88,7 +88,7 @@ namespace jp.co.Fentatro.Momotaro.UI{
 
         private void incenseMenuForSecondLater(Dictionary<int, int> stockIncense, int currentCharacterCount)
         {
-            if (flag)
+            if (isMenuOpen)
             {
                 DeactiveMenu();
             }
@@ -105,7 +105,7 @@ namespace jp.co.Fentatro.Momotaro.UI{
                 menu2Count.text = string.Format("{0:D2}", stockIncense[1]);
                 menu1.SetActive(true);
                 menu2.SetActive(true);
-                flag = true;
+                isMenuOpen = true;
             }
         }
 
@@ -113,7 +113,7 @@ namespace jp.co.Fentatro.Momotaro.UI{
         {
             menu1.SetActive(false);
             menu2.SetActive(false);
-            flag = false;
+            isMenuOpen = false;
         }
 
         public void OnClickUseBlueIncense()
