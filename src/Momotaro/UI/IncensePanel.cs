@@ -95,29 +95,29 @@ namespace jp.co.Fentatro.Momotaro.UI
 						Debug.Log( "Add Item" + SingletonMonoBehaviour<StoryDataManager>.Instance.StockIncense[ 0 ] );
 						SingletonMonoBehaviour<StoryDataManager>.Instance.IsShare = true;
 						SingletonMonoBehaviour<StoryDataManager>.Instance.ResetTimer();
-						GameObject obj = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
-						NoticePanel panel = obj.GetComponent<NoticePanel>();
-						panel.SetMessage( "シェアに成功しました" );
-						panel.IsOkOnly = true;
+						GameObject successNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
+						NoticePanel successPanel = successNotice.GetComponent<NoticePanel>();
+						successPanel.SetMessage( "シェアに成功しました" );
+						successPanel.IsOkOnly = true;
 					}
 					break;
 				case SWorker.SocialWorkerResult.NotAvailable:
-					GameObject obj2 = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
-					NoticePanel panel2 = obj2.GetComponent<NoticePanel>();
-					panel2.SetMessage( "対象のSNSアプリが\nインストールされていません。" );
-					panel2.IsOkOnly = true;
+					GameObject notAvailableNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
+					NoticePanel notAvailablePanel = notAvailableNotice.GetComponent<NoticePanel>();
+					notAvailablePanel.SetMessage( "対象のSNSアプリが\nインストールされていません。" );
+					notAvailablePanel.IsOkOnly = true;
 					break;
 				case SWorker.SocialWorkerResult.Error:
-					GameObject obj3 = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
-					NoticePanel panel3 = obj3.GetComponent<NoticePanel>();
-					panel3.SetMessage( "シェアに失敗しました。" );
-					panel3.IsOkOnly = true;
+					GameObject errorNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
+					NoticePanel errorPanel = errorNotice.GetComponent<NoticePanel>();
+					errorPanel.SetMessage( "シェアに失敗しました。" );
+					errorPanel.IsOkOnly = true;
 					break;
 				case SWorker.SocialWorkerResult.Cancel:
-					GameObject obj4 = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
-					NoticePanel panel4 = obj4.GetComponent<NoticePanel>();
-					panel4.SetMessage( "投稿がキャンセルされました。" );
-					panel4.IsOkOnly = true;
+					GameObject cancelNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( infoPanel );
+					NoticePanel cancelPanel = cancelNotice.GetComponent<NoticePanel>();
+					cancelPanel.SetMessage( "投稿がキャンセルされました。" );
+					cancelPanel.IsOkOnly = true;
 					break;
 			}
 		}

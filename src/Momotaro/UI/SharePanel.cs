@@ -69,30 +69,30 @@ namespace jp.co.Fentatro.Momotaro.UI
                     items[0] = items[0] + 3;
                     Debug.Log("Add Item" + SingletonMonoBehaviour<StoryDataManager>.Instance.StockIncense[0]);
                     SingletonMonoBehaviour<StoryDataManager>.Instance.IsShare = true;
-                    GameObject info = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
-                    NoticePanel p = info.GetComponent<NoticePanel>();
-                    p.SetMessage("シェアに成功しました");
-                    p.IsOkOnly = true;
+                    GameObject successNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
+                    NoticePanel successPanel = successNotice.GetComponent<NoticePanel>();
+                    successPanel.SetMessage("シェアに成功しました");
+                    successPanel.IsOkOnly = true;
                     break;
                 case SWorker.SocialWorkerResult.NotAvailable:
-                    GameObject info1 = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
-                    NoticePanel p1 = info1.GetComponent<NoticePanel>();
-                    p1.SetMessage("対象のSNSアプリが\nインストールされていません。");
-                    p1.IsOkOnly = true;
+                    GameObject notAvailableNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
+                    NoticePanel notAvailablePanel = notAvailableNotice.GetComponent<NoticePanel>();
+                    notAvailablePanel.SetMessage("対象のSNSアプリが\nインストールされていません。");
+                    notAvailablePanel.IsOkOnly = true;
                     break;
 
                 case SWorker.SocialWorkerResult.Error:
-                    GameObject info2 = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
-                    NoticePanel p2 = info2.GetComponent<NoticePanel>();
-                    p2.SetMessage("シェアに失敗しました。");
-                    p2.IsOkOnly = true;
+                    GameObject errorNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
+                    NoticePanel errorPanel = errorNotice.GetComponent<NoticePanel>();
+                    errorPanel.SetMessage("シェアに失敗しました。");
+                    errorPanel.IsOkOnly = true;
                     break;
 
                 case SWorker.SocialWorkerResult.Cancel:
-                    GameObject info3 = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
-                    NoticePanel p3 = info3.GetComponent<NoticePanel>();
-                    p3.SetMessage("投稿がキャンセルされました。");
-                    p3.IsOkOnly = true;
+                    GameObject cancelNotice = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(infoPanel);
+                    NoticePanel cancelPanel = cancelNotice.GetComponent<NoticePanel>();
+                    cancelPanel.SetMessage("投稿がキャンセルされました。");
+                    cancelPanel.IsOkOnly = true;
                     break;
             }
 
