@@ -116,7 +116,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 
         public void RemoveFinish()
         {
-            var sbim = (InGameSceneManager)SingletonMonoBehaviour<BaseInGameSceneManager>.Instance;
+            var sceneManager = (InGameSceneManager)SingletonMonoBehaviour<BaseInGameSceneManager>.Instance;
             if (SingletonMonoBehaviour<StoryDataManager>.Instance.UsedRedIncense)
             {
                 exp *= 2;
@@ -129,18 +129,18 @@ namespace jp.co.Fentatro.Momotaro.Game
             {
                 if (!SingletonMonoBehaviour<StoryDataManager>.Instance.FirstKill)
                 {
-                    sbim.SetKillOneEnemyText();
+                    sceneManager.SetKillOneEnemyText();
 
                     SingletonMonoBehaviour<StoryDataManager>.Instance.FirstKill = true;
                 }
                 else if (SingletonMonoBehaviour<StoryDataManager>.Instance.CurrentCharacterCount == 1)
                 {
-                    sbim.SetTutorialIncense();
+                    sceneManager.SetTutorialIncense();
                 }
             }
             else if (SingletonMonoBehaviour<GameLevelManager>.Instance.MaxExp / 2 <= SingletonMonoBehaviour<GameLevelManager>.Instance.CurrentExp)
             {
-                sbim.SetHalfExpText();
+                sceneManager.SetHalfExpText();
             }
             SingletonMonoBehaviour<StoryDataManager>.Instance.CurrentCharacterCount--;
             Destroy(this.gameObject, 1f);

@@ -161,10 +161,10 @@ namespace jp.co.Fentatro.Momotaro.Game
 
             HideAllows();
 
-            GameObject adUtilityMame = GameObject.Find("AdfurikunUtility");
-            if (adUtilityMame != null)
+            GameObject adUtilityObject = GameObject.Find("AdfurikunUtility");
+            if (adUtilityObject != null)
             {
-                AdfurikunUtility script = adUtilityMame.GetComponent<AdfurikunUtility>();
+                AdfurikunUtility script = adUtilityObject.GetComponent<AdfurikunUtility>();
                 script.addCustomSizeAd(
                     adId,
                     450.0f,

@@ -45,9 +45,9 @@ namespace jp.co.Fentatro.Momotaro.UI
 
             clearInfo.text = language.getText( "clear_infomation" );
 
-            StageItem si = GameDataUtils.GetStageItem( true, false );
-            message.GetComponent<Text>().text = si.EnemyName + "を倒した！";
-            image.GetComponent<Image>().sprite = si.LoadEnemy();
+            StageItem stageItem = GameDataUtils.GetStageItem( true, false );
+            message.GetComponent<Text>().text = stageItem.EnemyName + "を倒した！";
+            image.GetComponent<Image>().sprite = stageItem.LoadEnemy();
             IsProcess = true;
             okButton.SetActive( false );
         }

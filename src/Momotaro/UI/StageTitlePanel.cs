@@ -33,9 +33,9 @@ namespace jp.co.Fentatro.Momotaro.UI
         {
             int current = SingletonMonoBehaviour<GameLevelManager>.Instance.Level;
             stageText.GetComponent<Text>().text = "Stage:" + current;
-            StageItem si = GameDataUtils.GetStageItem( false, false );
-            titleText.GetComponent<Text>().text = si.EnemyName + "との戦い";
-            image.GetComponent<Image>().sprite = si.LoadEnemy();
+            StageItem stageItem = GameDataUtils.GetStageItem( false, false );
+            titleText.GetComponent<Text>().text = stageItem.EnemyName + "との戦い";
+            image.GetComponent<Image>().sprite = stageItem.LoadEnemy();
             ( (InGameSceneManager)SingletonMonoBehaviour<BaseInGameSceneManager>.Instance ).FadeIn( 0.5f, null );
             TweenAlpha.Tween( fadePanel, 0.5f, 0, () => { } );
             AudioManager.SetVolumeMusic( 0f );
