@@ -35,25 +35,23 @@ namespace jp.co.Fentatro.Momotaro.UI
 			int level = SingletonMonoBehaviour<GameLevelManager>.Instance.Level;
 			int count = 1;
 			
-			bool flg = false;
+			bool item10Listed = false;
 			
 			// Texture
-			foreach( StoryItem sItem in master.Items.Values ) 
+			foreach( StoryItem item in master.Items.Values ) 
 			{
-				StoryItem item = sItem as StoryItem;
-				
 				int j = 0;
 				foreach( string s in item.GetEndingItems() )
 				{
 					if( s != "empty" && s != "ending_item" )
 					{
 						// フェイクファイター１ 以降の孫クリア再生できないよう対策
-						if( s == "item_10_2" && flg != false )
+						if( s == "item_10_2" && item10Listed != false )
 						{
 							j++;
 							continue;
 						}
-						GameObject obj = Instantiate(endingImage as GameObject);
+						GameObject obj = Instantiate(endingImage);
 						EndingImage image = obj.GetComponent<EndingImage>();
 						
 						image.Item = item;
@@ -68,7 +66,7 @@ namespace jp.co.Fentatro.Momotaro.UI
 						if( s == "item_10" )
 						{
 							image.IsEnding = true;
-							flg = true;
+							item10Listed = true;
 						}
 						
 						// エンディングの場合はクリックができるようにする

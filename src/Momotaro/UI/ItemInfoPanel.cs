@@ -56,15 +56,14 @@ namespace jp.co.Fentatro.Momotaro.UI{
             var dataManagerLevel = GameLevelManager.Instance.Level;
             
             var index = 0;
-            bool stockList = false;
-            foreach (var item in storyMaster.Items.Values)
+            bool item10Listed = false;
+            foreach (var storyItem in storyMaster.Items.Values)
             {
-                var storyItem = (StoryItem)item;
                 foreach (var itemName in storyItem.GetEndingItems())
                 {
                     if (itemName != "empty" && itemName != "ending_item" )
                     {
-                        if (itemName == "item_10_2" && stockList != false)
+                        if (itemName == "item_10_2" && item10Listed != false)
                         {
                             continue;
                         }
@@ -73,22 +72,22 @@ namespace jp.co.Fentatro.Momotaro.UI{
                             continue;
                         }
                         var gameObj = Instantiate(itemInfoImage);
-                        var item2 = gameObj.GetComponent<ItemInfoImage>();
+                        var infoImage = gameObj.GetComponent<ItemInfoImage>();
                         if (StoryDataManager.Instance.ContainsUsedItem(itemName))
                         {
-                            item2.SetItem(GetItem(itemName),itemName);
+                            infoImage.SetItem(GetItem(itemName),itemName);
                         }
                         else
                         {
                             var itemName2 = itemName + "_2";
                             if (StoryDataManager.Instance.ContainsUsedItem(itemName2))
                             {
-                                item2.SetItem(GetItem(itemName), itemName);
+                                infoImage.SetItem(GetItem(itemName), itemName);
                             }
                         }
                         if (itemName == "item_10")
                         {
-                            stockList = true;
+                            item10Listed = true;
                         }
                         items.Add(gameObj);
                         index++;

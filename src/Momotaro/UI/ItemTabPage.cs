@@ -54,15 +54,14 @@ namespace jp.co.Fentatro.Momotaro.UI{
             var dataManagerLevel = GameLevelManager.Instance.Level;
             
             var index = 0;
-            bool stockList = false;
-            foreach (var item in storyMaster.Items.Values)
+            bool item10Listed = false;
+            foreach (var storyItem in storyMaster.Items.Values)
             {
-                var storyItem = (StoryItem)item;
                 foreach (var itemName in storyItem.GetEndingItems())
                 {
                     if ( itemName != "empty" && itemName != "ending_item")
                     {
-                        if (itemName == "item_10_2" && stockList != false)
+                        if (itemName == "item_10_2" && item10Listed != false)
                         {
                             continue;
                         }
@@ -71,30 +70,30 @@ namespace jp.co.Fentatro.Momotaro.UI{
                             continue;
                         }
                         var gameObj = Instantiate(tabItemImage);
-                        var item2 = gameObj.GetComponent<ItemImage>();
-                        item2.Index = index;
+                        var itemImage = gameObj.GetComponent<ItemImage>();
+                        itemImage.Index = index;
                         if (itemName == "item_10")
                         {
-                            stockList = true;
+                            item10Listed = true;
                         }
                         if (StoryDataManager.Instance.ContainsUsedItem(itemName))
                         {
-                            item2.SetActive(true);
+                            itemImage.SetActive(true);
                         }else
                         {
                             var itemName2 = itemName + "_2";
                             if (StoryDataManager.Instance.ContainsUsedItem(itemName2))
                             {
-                                item2.SetActive(true);
+                                itemImage.SetActive(true);
                             }
                             else
                             {
-                                item2.SetActive(false);
+                                itemImage.SetActive(false);
                             }
                         }
-                        item2.SetImage(GetItemImage(itemName));
-                        item2.EnableOpenItem = true;
-                        item2.Parent = this.gameObject;
+                        itemImage.SetImage(GetItemImage(itemName));
+                        itemImage.EnableOpenItem = true;
+                        itemImage.Parent = this.gameObject;
                         items.Add(gameObj);
                         index++;
                     }
