@@ -51,14 +51,14 @@ namespace jp.co.Fentatro.Momotaro.UI
 			if( Locked == false )
 			{
 				GameObject obj = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem( storyPanel.gameObject );
-				StoryPanel b = obj.GetComponent<StoryPanel>();
+				StoryPanel panel = obj.GetComponent<StoryPanel>();
 				
-				b.Item = Item;
-				b.Index = Index;
-				b.EndingItem = EndingItem;
-				b.StoryPlayOnly = true;
-				b.EndingPlayOnly = true;
-				b.IsEnding = IsEnding;
+				panel.Item = Item;
+				panel.Index = Index;
+				panel.EndingItem = EndingItem;
+				panel.StoryPlayOnly = true;
+				panel.EndingPlayOnly = true;
+				panel.IsEnding = IsEnding;
 			}
 		}
 		

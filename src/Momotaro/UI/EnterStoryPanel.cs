@@ -47,10 +47,10 @@ namespace jp.co.Fentatro.Momotaro.UI
 		public void EnterStory()
 		{
 			GameObject obj = SingletonMonoBehaviour<OverlayManager>.Instance.AddItem(this.storyPanel.gameObject);
-			StoryPanel b = obj.GetComponent<StoryPanel>();
+			StoryPanel panel = obj.GetComponent<StoryPanel>();
 			
-			b.Item = Item;
-			b.Index = Index;
+			panel.Item = Item;
+			panel.Index = Index;
 			IsProcess = false;
 
 			Close();

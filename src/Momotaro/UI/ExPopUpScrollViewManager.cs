@@ -44,8 +44,7 @@ namespace jp.co.Fentatro.Momotaro.UI
 				if( enableCloseButtonAllPage == true )
 				{
 					item.closeButton.gameObject.SetActive(true);
-					GameObject b = item.closeButton.gameObject;
-					CloseButtonAddPointerEvent(b);
+					CloseButtonAddPointerEvent(item.closeButton.gameObject);
 				}
 				else
 				{
@@ -56,8 +55,7 @@ namespace jp.co.Fentatro.Momotaro.UI
 			if( item != null && enableCloseButtonAllPage == false )
 			{
 				item.closeButton.gameObject.SetActive(true);
-				GameObject b = item.closeButton.gameObject;
-				CloseButtonAddPointerEvent( b );
+				CloseButtonAddPointerEvent( item.closeButton.gameObject );
 			}
 			
 			Open();
