@@ -414,8 +414,7 @@ namespace jp.co.Fentatro.Momotaro.Game
         {
             get
             {
-				var playing = FirstKill || FirstUsedInsence || FirstUsedItem;
-                return playing;
+                return FirstKill || FirstUsedInsence || FirstUsedItem;
             }
         }
 
@@ -656,9 +655,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 
         public int GetShareInterval()
         {
-			var time = Mathf.FloorToInt((float)this.Timer.GetTotalSeconds());
-
-            return this.shareInterval - time;
+            return this.shareInterval - Mathf.FloorToInt((float)this.Timer.GetTotalSeconds());
         }
 
         public void MuteVolume()

@@ -34,7 +34,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 			Screen.autorotateToLandscapeLeft = false;
 			Screen.autorotateToLandscapeRight = false;
 			// 画面サイズ
-			double w1 = Math.Round((double)((float)baseWidth / baseHeight), 2);
+			double w1 = Math.Round((double)(baseWidth / baseHeight), 2);
 			double w2 = Math.Round((double)((float)Screen.width / Screen.height), 2);
 
 			// ローディング画面
