@@ -46,8 +46,7 @@ namespace jp.co.Fentatro.Momotaro.Game
           
                 foreach(string s in tmp)
                 {
-                    string[] dest = null;
-                    dest = StringUtils.SplitIndex(s);
+                    string[] dest = StringUtils.SplitIndex(s);
                     int index = int.Parse(dest[0]);
                     if (serifList.ContainsKey(index))
                     {

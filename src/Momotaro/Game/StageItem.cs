@@ -89,9 +89,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 
         public Sprite LoadBackground()
         {
-            var img = Resources.Load<Sprite>(Background);
-
-            return img;
+            return Resources.Load<Sprite>(Background);
         }
 
         public string GetItemImagePath(string itemId)

@@ -215,8 +215,7 @@ namespace jp.co.Fentatro.Momotaro.Game
 			if (index == -1) {
 				index = endingItemList.IndexOf(itemName + DOUBLE);
 			}
-			Sprite sprite = Resources.Load<Sprite>(changeImages[index]);
-			return sprite;
+			return Resources.Load<Sprite>(changeImages[index]);
 		}
 
 	}
