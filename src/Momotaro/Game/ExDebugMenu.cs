@@ -24,8 +24,8 @@ namespace jp.co.Fentatro.Momotaro.Game
             }
 
             var popups = this.GetComponentsInChildren<PopUpViewManager>();
-            foreach (var k in popups) {
-                k.Close();
+            foreach (var popup in popups) {
+                popup.Close();
             }
 
             SingletonMonoBehaviour<StoryDataManager>.Instance.IsTutorial = false;
@@ -44,9 +44,9 @@ namespace jp.co.Fentatro.Momotaro.Game
             ((InGameSceneManager)SingletonMonoBehaviour<BaseInGameSceneManager>.Instance).SetAllActiveMenu();
 
             var popups = this.GetComponentsInChildren<PopUpViewManager>();
-            foreach (var k in popups)
+            foreach (var popup in popups)
             {
-                k.Close();
+                popup.Close();
             }
         }
 
