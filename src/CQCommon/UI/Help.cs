@@ -17,7 +17,7 @@ namespace jp.co.Fentatro.CQCommon.UI
 
 			foreach (var sp in sprites)
 			{
-				var gameObject = (GameObject)Instantiate(helpItemPrefab);
+				var gameObject = Instantiate(helpItemPrefab);
 				var imgs = gameObject.GetComponentsInChildren<UnityEngine.UI.Image>();
 				imgs[0].sprite = sp;
 
